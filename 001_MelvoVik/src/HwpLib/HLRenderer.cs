@@ -3,9 +3,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
-using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Controls;
 using System.Linq;
 
 namespace HwpLib

@@ -35,6 +35,11 @@ namespace HwpLib
             return (_index >= Start && _index < End);
         }
 
+        public bool Contains(Range _range)
+        {
+            return (_range.Start >= Start && _range.End <= End);
+        }
+
         public override string ToString()
         {
             return "[" + Start + ", " + End + ")";

@@ -1,7 +1,6 @@
 using System.IO;
 
 using HwpLib.HWP;
-using Diff;
 
 namespace HwpLib.Control
 {
