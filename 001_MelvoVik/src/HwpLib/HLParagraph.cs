@@ -858,6 +858,7 @@ namespace HwpLib
 				++m_nControlIndex;
 
 				m_lstControl.Add(secd);
+				m_refDocument.AddControl(secd);
 
 				Document.AddNewSection(secd);
 
@@ -888,6 +889,7 @@ namespace HwpLib
 				++m_nControlIndex;
 
 				m_lstControl.Add(cold);
+				m_refDocument.AddControl(cold);
 
 				result = true;
 			}
@@ -925,15 +927,20 @@ namespace HwpLib
 				// 구역 정의와 단 정의는 HasDivisionProcess()에서 이미 처리되었다.
 				bool isDone = (info.ID == "secd" && IsNewSection) || (info.ID == "cold" && IsNewColumnDefine);
 
-				// Control records are paired with control positions by order alone. Each position
-				// that falls in this line and is not already handled takes the next record from a
-				// queue rebuilt from the remaining records.
-				if (range.Contains(info.Range) && !isDone && queue.Count > 0)
+				// Control records are paired with control positions by order alone. Each extended
+				// position that falls in this line and is not already handled takes the next record
+				// from a queue rebuilt from the remaining records; a used record leaves
+				// m_lstControlRecord so a later line does not take it again. A field end (code 4)
+				// has no record of its own and takes only its text slot.
+				if (range.Contains(info.Range) && !isDone && (!info.IsExtend || queue.Count > 0))
 				{
-					HLControl ctrl = CreateControl(queue.Dequeue(), current, m_lstControlInfo);
+					HwpRecord rec = info.IsExtend ? queue.Dequeue() : null;
+					m_lstControlRecord.Remove(rec);
+					HLControl ctrl = rec == null ? null : CreateControl(rec, current, m_lstControlInfo);
 					if (ctrl != null)
 					{
 						m_lstControl.Add(ctrl);
+						m_refDocument.AddControl(ctrl);
 
 						m_lstControlText[m_nControlIndex] = ctrl.ControlText();
 						m_lstControlSymbol[m_nControlIndex] = ctrl.ToString();
