@@ -32,7 +32,7 @@ namespace HwpLib
         /// The low two bits of the property pick the type text from BINARY_TYPE.
         /// </summary>
         public string Type { get { return HLConstant.BINARY_TYPE[wProperty & 0x0003]; } }
-        public string Compress { get { return HLConstant.BINARY_COMPRESS[(wProperty & 0x0030) >> 1]; } }
+        public string Compress { get { return HLConstant.BINARY_COMPRESS[(wProperty & 0x0030) >> 4]; } }
         public string AbsolutePath { get { return szLinkAbsPath; } }
         public string RelativePath { get { return szLinkRelativePath; } }
         public ushort ID { get { return wBinaryID; } }

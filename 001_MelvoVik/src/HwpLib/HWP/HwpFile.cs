@@ -55,7 +55,7 @@ namespace HwpLib.HWP
 			try
 			{
 				CFStorage binStorage = m_refSource.RootStorage.GetStorage(HWPSTORAGE_BINDATA);
-				string szItemName = HWPSTREAM_BINDATA + _index.ToString("D04") + "." + _szExt;
+				string szItemName = HWPSTREAM_BINDATA + _index.ToString("X4") + "." + _szExt;
 				
 				CFStream binStream = binStorage.GetStream(szItemName /* 예: "BIN0001.jpg" */);
 				return GetStreamData(binStream, m_refFileHeader.IsCompressed);
