@@ -142,7 +142,7 @@ namespace HwpLib
                             trash = para;
                         if (CheckParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_PARA : _parentname, trash, style, paraFlag, parasrc, lstDestPara[index]))
                         {
-                            CheckCharShapeInParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_CHAR : _parentname, trash, charShape, charFlag, parasrc, paradest, SCORE_PARA_SHAPE);
+                            CheckCharShapeInParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_CHAR : _parentname, trash, charShape, charFlag, parasrc, lstDestPara[index], SCORE_PARA_SHAPE);
                         }
                         if (!trash.IsLeaf && !object.ReferenceEquals(trash, para))
                             para.AddItem(trash);
@@ -162,7 +162,7 @@ namespace HwpLib
                             trash = para;
                         if (CheckParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_PARA : _parentname, trash, style, paraFlag, lstSrcPara[index], lstDestPara[destOfs]))
                         {
-                            CheckCharShapeInParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_CHAR : _parentname, trash, charShape, charFlag, parasrc, paradest, SCORE_PARA_SHAPE);
+                            CheckCharShapeInParagraph(string.IsNullOrEmpty(_parentname) ? ITEM_CHAR : _parentname, trash, charShape, charFlag, lstSrcPara[index], lstDestPara[destOfs], SCORE_PARA_SHAPE);
                         }
                         if (!trash.IsLeaf && !object.ReferenceEquals(trash, para))
                             para.AddItem(trash);
