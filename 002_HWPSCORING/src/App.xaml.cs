@@ -89,6 +89,14 @@ namespace HWPSCORING
             base.OnExit(e);
         }
 
+        /// <summary>
+        /// Raised by base.OnStartup, so only after OnStartup's checks have passed.
+        /// </summary>
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            new MainWindow().Show();
+        }
+
         private void UnhandledExceptionHandler(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             Program.ExceptionCollector.ShowException(Program.USER_ID, "예외처리되지 않은 오류입니다\n오류사항: " + e.Exception.Message, e.Exception, null, null, Program.Extra);

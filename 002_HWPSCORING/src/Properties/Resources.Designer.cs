@@ -167,5 +167,140 @@ namespace HWPSCORING.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to About.
+        /// </summary>
+        internal static string EVENT_ACTION_ABOUT {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_ABOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DragRun.
+        /// </summary>
+        internal static string EVENT_ACTION_DRAGRUN {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_DRAGRUN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Export.
+        /// </summary>
+        internal static string EVENT_ACTION_EXPORT {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_EXPORT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        internal static string EVENT_ACTION_HELP {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to HwpExceptionMiss.
+        /// </summary>
+        internal static string EVENT_ACTION_HWPEXMISS {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_HWPEXMISS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OpenMiss.
+        /// </summary>
+        internal static string EVENT_ACTION_OPENMISS {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_OPENMISS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to QnA.
+        /// </summary>
+        internal static string EVENT_ACTION_QNA {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_QNA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RunWordTimer.
+        /// </summary>
+        internal static string EVENT_ACTION_RUNWORDTIMER {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_RUNWORDTIMER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ShiftRun.
+        /// </summary>
+        internal static string EVENT_ACTION_SHIFTRUN {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_SHIFTRUN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SignIn.
+        /// </summary>
+        internal static string EVENT_ACTION_SIGNIN {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_SIGNIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SignMiss.
+        /// </summary>
+        internal static string EVENT_ACTION_SIGNMISS {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_SIGNMISS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SourceMiss.
+        /// </summary>
+        internal static string EVENT_ACTION_SRCMISS {
+            get {
+                return ResourceManager.GetString("EVENT_ACTION_SRCMISS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to HwpFile.
+        /// </summary>
+        internal static string EVENT_CATEGORY_HWPFILE {
+            get {
+                return ResourceManager.GetString("EVENT_CATEGORY_HWPFILE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to System.
+        /// </summary>
+        internal static string EVENT_CATEGORY_SYSTEM {
+            get {
+                return ResourceManager.GetString("EVENT_CATEGORY_SYSTEM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User.
+        /// </summary>
+        internal static string EVENT_CATEGORY_USER {
+            get {
+                return ResourceManager.GetString("EVENT_CATEGORY_USER", resourceCulture);
+            }
+        }
     }
 }
