@@ -37,6 +37,7 @@ namespace HWPSCORING
                 // The other instance is found by its window title, so Program.Title must match
                 // that title exactly.
                 SendMessage((int)FindWindow(null, Program.Title), ACTIVATE_MESSAGE, 0, 0);
+                mutex = null;   // 소유하지 않은 뮤텍스는 OnExit에서 해제하지 않는다.
                 Application.Current.Shutdown();
                 return;
             }
