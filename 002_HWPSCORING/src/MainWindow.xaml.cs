@@ -41,6 +41,26 @@ namespace HWPSCORING
         }
 
         /// <summary>
+        /// 두 번째로 실행된 프로그램이 보내는 App.ACTIVATE_MESSAGE를 받으면 이 창을 앞으로 가져온다.
+        /// </summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            System.Windows.Interop.HwndSource.FromHwnd(new System.Windows.Interop.WindowInteropHelper(this).Handle).AddHook(
+                (IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) =>
+                {
+                    if (msg == App.ACTIVATE_MESSAGE)
+                    {
+                        if (this.WindowState == WindowState.Minimized)
+                            this.WindowState = WindowState.Normal;
+                        this.Activate();
+                        handled = true;
+                    }
+                    return IntPtr.Zero;
+                });
+        }
+
+        /// <summary>
         /// The flag keeps sign-in and first-run help to a single pass even if this override runs
         /// again.
         /// </summary>
