@@ -19,7 +19,7 @@ namespace MelvoVik.HwpLib
         {
             if (ParamSet != null)
             {
-                HLParamItem item = ParamSet[Constants.ParameterID.BookmarkName];
+                HLParamItem item = ParamSet[(ushort)Constants.ParameterID.BookmarkName];
                 Name = (string)item.Data;
             }
         }

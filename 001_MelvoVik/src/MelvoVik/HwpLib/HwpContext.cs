@@ -7,7 +7,6 @@
  * registries are keyed by the static type argument, so an object must be read back under the same
  * type it was stored with.
  */
-using MelvoVik.HwpLib.gadget;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -746,13 +746,13 @@ namespace MelvoVik.HwpLib
         /// </summary>
         public int GetMajorLanguage()
         {
-            var count = new int[6];
+            var count = new int[Constants.LANGUAGE_MAX];
             var text = this.Text;
 
             foreach (var ch in text)
             {
                 var lang = Constants.GetLanguage(ch);
-                // The counts array has six slots, so GetLanguage must return 0 to 5.
+                // One slot per value GetLanguage can return, 0 to LANGUAGE_USER.
                 count[lang]++;
             }
 

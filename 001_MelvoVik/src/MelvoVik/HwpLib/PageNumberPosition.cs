@@ -35,14 +35,14 @@ namespace MelvoVik.HwpLib {
             using (MemoryStream Stream = new MemoryStream(_record.Data, 4, _record.Data.Length - 4))
             using (BinaryReader Reader = new BinaryReader(Stream, Encoding.Unicode)) {
                 uint Property = Reader.ReadUInt32();
-                // The low byte is the shape index: 80 and 81 have fixed labels and any other value
+                // The low byte is the shape index: 0x80 and 0x81 have fixed labels and any other value
                 // is looked up in NUMBERING_STYLE. Bits 8-11 pick the position.
                 NumberShapeIndex = (byte)(Property & 0xFF);
                 switch (NumberShapeIndex) {
-                    case 80:
+                    case 0x80:
                         NumberShape = "4가지 문자 반복";
                         break;
-                    case 81:
+                    case 0x81:
                         NumberShape = "사용자 지정 문자 반복";
                         break;
                     default:

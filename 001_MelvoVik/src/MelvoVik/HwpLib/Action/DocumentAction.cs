@@ -19,6 +19,9 @@ using Newtonsoft.Json;
 
 namespace MelvoVik.HwpLib.Action
 {
+	// MelvoVik.Difference (the word-diff engine of HwpLib) would hide the host's Difference.
+	using Difference = MelvoVik.CM2.Difference;
+
 	/// <summary>
 	/// */*.hwp
 	/// 문서 작성
@@ -254,7 +257,6 @@ namespace MelvoVik.HwpLib.Action
 				);
 
 			format.Score = format.HasData ? 0 : format.MaxScore;//전체 글꼴 검사 점수
-			dropcap.Score = dropcap.HasData ? 0 : dropcap.MaxScore;
 			parahead.Score = parahead.HasData ? 0 : parahead.MaxScore;
 
 			//
@@ -300,8 +302,8 @@ namespace MelvoVik.HwpLib.Action
 
 					CharShape src = srcDropCap.TextBox.Paragraphs[0].CharShapes[0].Shape;
 					CharShape tgt = tgtDropCap.TextBox.Paragraphs[0].CharShapes[0].Shape;
-					if (src.Faces[0] != tgt.Faces[0])
-						dropcap.Add("글꼴", src.Faces[0], tgt.Faces[0], "정답과 다릅니다.", false);
+					if (CommonAction.CheckCharFace(src.Faces[0].Name, tgt.Faces[0].Name))
+						dropcap.Add("글꼴", src.Faces[0].Name.Face, tgt.Faces[0].Name.Face, "정답과 다릅니다.", false);
 
 					if (src.ForegroundColor != tgt.ForegroundColor)
 						dropcap.Add("글자색", src.ForegroundColor.ToColorString(), tgt.ForegroundColor.ToColorString(), "정답과 다릅니다.", false);
@@ -327,6 +329,7 @@ namespace MelvoVik.HwpLib.Action
 						dropcap.Add("본문과의 간격", srcDropCap.RightMargin, tgtDropCap.RightMargin, "정답과 다릅니다.", false);
 				}
 			}
+			dropcap.Score = dropcap.HasData ? 0 : dropcap.MaxScore;
 
 			//
 			// 그림 설정
@@ -819,6 +822,7 @@ namespace MelvoVik.HwpLib.Action
 
 				CheckList tv = new CheckList("제목");
 				tv.Add("제목", src.Text, null, "제목을 작성하지 않았습니다.", true);
+				input.AddChild(tv);
 
 				string[] lines = src.Text.Split(new char[] { ' ', '\t', '\n' });
 				// A missing title counts every piece of its text split on space, tab or newline as
@@ -906,6 +910,7 @@ namespace MelvoVik.HwpLib.Action
 
 				CheckList tv = new CheckList(name);
 				tv.Add(name, src.Text, null, name + "을 작성하지 않았습니다.", true);
+				input.AddChild(tv);
 
 				string[] words = src.Text.Split(new char[] { ' ', '\t', '\n' });
 				invalid_count = words.Length;
@@ -1392,6 +1397,7 @@ namespace MelvoVik.HwpLib.Action
 
 					CheckList diff = new CheckList(iname);
 					diff.Add("입력", sfootnote.Container.Text, null, "각주를 작성하지 않았습니다.", true);
+					input.AddChild(diff);
 
 					string[] words = sfootnote.Container.Text.Split(new char[] { ' ', '\t', '\n' });
 					// A missing footnote counts each split piece of its answer text as an error,
@@ -1440,6 +1446,7 @@ namespace MelvoVik.HwpLib.Action
 
 					CheckList diff = new CheckList(iname);
 					diff.Add("입력", sendnote.Container.Text, null, "미주를 작성하지 않았습니다.", true);
+					input.AddChild(diff);
 
 					string[] words = sendnote.Container.Text.Split(new char[] { ' ', '\t', '\n' });
 					ti += words.Length;

@@ -14,6 +14,9 @@ using System;
 
 namespace MelvoVik.HwpLib.Action
 {
+    // MelvoVik.Difference (the word-diff engine of HwpLib) would hide the host's Difference.
+    using Difference = MelvoVik.CM2.Difference;
+
     /// <summary>
     /// 스타일 적용하기 채점
     /// </summary>
