@@ -37,6 +37,105 @@ namespace Tests
             }
 
             public byte[] ToArray() { return m_data.ToArray(); }
+
+            /// <summary>
+            /// Adds a paragraph: PARA_HEADER, PARA_TEXT (text and the paragraph end) and PARA_CHAR_SHAPE
+            /// from (start, char shape ID) pairs, by default all of it in char shape 0. division: 0x01
+            /// new section, 0x04 new page. Controls of the text follow as CTRL_HEADERs at level + 1.
+            /// </summary>
+            public Records Paragraph(int level, ushort paraShape, byte style, byte division, string text, params uint[] runs)
+            {
+                if (runs.Length == 0)
+                    runs = new uint[] { 0, 0 };
+                text += "\r";
+                Add(Tag.PARA_HEADER, level, Data((uint)text.Length, 0u, paraShape, style, division, (ushort)(runs.Length / 2), (ushort)0, (ushort)0));
+                Add(Tag.PARA_TEXT, level + 1, Encoding.Unicode.GetBytes(text));
+                MemoryStream m = new MemoryStream();
+                foreach (uint run in runs)
+                    m.Write(System.BitConverter.GetBytes(run), 0, 4);
+                return Add(Tag.PARA_CHAR_SHAPE, level + 1, m.ToArray());
+            }
+
+            /// <summary>A section definition (secd) with its six child records: A4 page, 30 mm margins.</summary>
+            public Records SectionDefine(int level)
+            {
+                Add(Tag.CTRL_HEADER, level, Data(Id("secd"), new byte[26]));
+                Add(Tag.PAGE_DEF, level + 1, Data(59528u, 84188u, 8504u, 8504u, 5668u, 4252u, 4252u, 4252u, 0u, 0u));
+                Add(Tag.FOOTNOTE_SHAPE, level + 1, new byte[28]);
+                Add(Tag.FOOTNOTE_SHAPE, level + 1, new byte[28]);
+                for (int i = 0; i < 3; i++)
+                    Add(Tag.PAGE_BORDER_FILL, level + 1, new byte[14]);
+                return this;
+            }
+
+            /// <summary>
+            /// The common object header (CTRL_HEADER) of a table, a drawing or an equation:
+            /// control ID, property, offsets, size in HWPUNIT, z-order, margins, instance ID and an
+            /// empty comment.
+            /// </summary>
+            public Records Object(int level, string id, uint width, uint height, uint property = 0)
+            {
+                return Add(Tag.CTRL_HEADER, level, Data(Id(id), property, 0, 0, width, height, 0, new byte[8], 0u, (ushort)0));
+            }
+        }
+
+        /// <summary>Record tags of the HWP 5.0 format that the helpers write.</summary>
+        public static class Tag
+        {
+            public const int FACE_NAME = 0x13, BORDER_FILL = 0x14, CHAR_SHAPE = 0x15, PARA_SHAPE = 0x19, STYLE = 0x1A;
+            public const int PARA_HEADER = 0x42, PARA_TEXT = 0x43, PARA_CHAR_SHAPE = 0x44, CTRL_HEADER = 0x47, LIST_HEADER = 0x48;
+            public const int PAGE_DEF = 0x49, FOOTNOTE_SHAPE = 0x4A, PAGE_BORDER_FILL = 0x4B, SHAPE_COMPONENT = 0x4C, TABLE = 0x4D;
+            public const int CTRL_DATA = 0x57, EQEDIT = 0x58;
+        }
+
+        /// <summary>A control's four-letter ID as records hold it ("secd": 's' in the high byte).</summary>
+        public static uint Id(string id)
+        {
+            return (uint)(id[0] << 24 | id[1] << 16 | id[2] << 8 | id[3]);
+        }
+
+        /// <summary>The eight WCHARs that stand for an extended control in paragraph text.</summary>
+        public static string Control(int code, string id)
+        {
+            uint v = Id(id);
+            return new string(new[] { (char)code, (char)(v & 0xFFFF), (char)(v >> 16), '\0', '\0', '\0', '\0', (char)code });
+        }
+
+        public HwpWriter FaceName(string face)
+        {
+            DocInfo.Add(Tag.FACE_NAME, 0, Data((byte)0, face));
+            return this;
+        }
+
+        /// <summary>A char shape whose seven language slots use face; size in 1/100 pt.</summary>
+        public HwpWriter CharShape(ushort face, int size = 1000, uint property = 0, uint color = 0)
+        {
+            DocInfo.Add(Tag.CHAR_SHAPE, 0, Data(new byte[] { (byte)face, 0, (byte)face, 0, (byte)face, 0, (byte)face, 0, (byte)face, 0, (byte)face, 0, (byte)face, 0 },
+                new byte[] { 100, 100, 100, 100, 100, 100, 100 }, new byte[7], new byte[] { 100, 100, 100, 100, 100, 100, 100 }, new byte[7],
+                size, property, (ushort)0, color, 0u, 0xFFFFFFFFu, 0u, (ushort)0, 0u));
+            return this;
+        }
+
+        /// <summary>A para shape: property 1 (bits 2-4 align, 23-24 head type, 25-27 level), line spacing in %.</summary>
+        public HwpWriter ParaShape(uint property1 = 0, int lineSpacing = 160, ushort numbering = 0)
+        {
+            DocInfo.Add(Tag.PARA_SHAPE, 0, Data(property1, 0, 0, 0, 0, 0, lineSpacing, (ushort)0, numbering, (ushort)0, new byte[8], 0u, 0u, 0));
+            return this;
+        }
+
+        public HwpWriter Style(string name, ushort paraShape, ushort charShape)
+        {
+            DocInfo.Add(Tag.STYLE, 0, Data(name, "", (byte)0, (byte)0, (short)0, paraShape, charShape));
+            return this;
+        }
+
+        /// <summary>Solid 0.1 mm borders; a colour fill when fill is given.</summary>
+        public HwpWriter BorderFill(uint? fill = null)
+        {
+            byte[] line = { 1, 0, 0, 0, 0, 0 };
+            DocInfo.Add(Tag.BORDER_FILL, 0, Data((ushort)0, line, line, line, line, new byte[6],
+                fill == null ? Data(0u) : Data(1u, fill.Value, 0u, -1)));
+            return this;
         }
 
         /// <summary>Joins little-endian values into record data: byte, ushort, short, uint, int, string (WCHAR length + UTF-16), byte[].</summary>

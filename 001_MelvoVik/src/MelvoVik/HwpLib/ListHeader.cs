@@ -83,14 +83,13 @@ namespace MelvoVik.HwpLib {
         /// <summary>텍스트</summary>
         public string Text {
             // Joins the paragraph texts one per line. Each AppendLine adds a terminator, and the
-            // last two characters are removed only when at least two were written, so an empty
-            // list gives an empty string.
+            // last one is removed, so an empty list gives an empty string.
             get {
                 StringBuilder buf = new StringBuilder();
                 foreach (var paragraph in Paragraphs)
                     buf.AppendLine(paragraph.Text);
-                if (buf.Length > 1)
-                    buf.Remove(buf.Length - 2, 2);
+                if (buf.Length >= Environment.NewLine.Length)
+                    buf.Remove(buf.Length - Environment.NewLine.Length, Environment.NewLine.Length);
                 return buf.ToString();
             }
         }

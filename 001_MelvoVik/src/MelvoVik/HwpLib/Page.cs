@@ -134,11 +134,10 @@ namespace MelvoVik.HwpLib
                     sb.AppendLine(para.Text);
                 }
 
-                // Drops the final two characters, which is the trailing line terminator on
-                // platforms where it is two characters long, so no separator follows the last
-                // paragraph.
-                if (sb.Length > 1)
-                    sb.Remove(sb.Length - 2, 2);
+                // Drops the trailing line terminator (two characters on Windows, one under Mono),
+                // so no separator follows the last paragraph.
+                if (sb.Length >= Environment.NewLine.Length)
+                    sb.Remove(sb.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
                 return sb.ToString();
             }

@@ -1049,8 +1049,8 @@ namespace MelvoVik.HwpLib.Action
 			foreach (Paragraph tgt in tgtMixList)
 				ttexts.AppendLine(tgt.Text);
 
-			if (pptexts.Length > 2) pptexts.Remove(pptexts.Length - 2, 2);
-			if (ttexts.Length > 2) ttexts.Remove(ttexts.Length - 2, 2);
+			if (pptexts.Length > Environment.NewLine.Length) pptexts.Remove(pptexts.Length - Environment.NewLine.Length, Environment.NewLine.Length);
+			if (ttexts.Length > Environment.NewLine.Length) ttexts.Remove(ttexts.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
 
 			string stext = pptexts.ToString();
