@@ -17,6 +17,7 @@ namespace Tests
     {
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "cm2-" + Guid.NewGuid().ToString("N"));
         private readonly CheckMachine m_machine = new CheckMachine();
+        private int m_count;
 
         public CheckMachineTests()
         {
@@ -31,9 +32,10 @@ namespace Tests
 
         private Parameter Open(HwpWriter source, HwpWriter target)
         {
+            m_machine.Destroy();
             Parameter param = new Parameter();
-            param["Source"] = source.Save(Path.Combine(m_dir, "source.hwp"));
-            param["Target"] = target.Save(Path.Combine(m_dir, "target.hwp"));
+            param["Source"] = source.Save(Path.Combine(m_dir, "source" + ++m_count + ".hwp"));
+            param["Target"] = target.Save(Path.Combine(m_dir, "target" + m_count + ".hwp"));
             m_machine.OnBeginOnePass(param);
             m_machine.OnBeginTwoPass(param);
             return param;
@@ -68,6 +70,69 @@ namespace Tests
                 .Paragraph(0, 0, 1, 0, "스타일을 적용하는 문단입니다.")
                 .Paragraph(0, 0, style2, 0, text2);
             return w;
+        }
+
+        /// <summary>Question 2 on page 1: the marker "2" and a 2×2 table with border fills 1 (no fill) and 2 (green).</summary>
+        private static HwpWriter Question2(string[][] cells, ushort[][] fills)
+        {
+            HwpWriter w = Document().BorderFill().BorderFill(0x00FF00);
+            w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "2").SectionDefine(1)
+                .Paragraph(0, 0, 0, 0, HwpWriter.Control(11, "tbl ")).Table(1, cells, fills);
+            return w;
+        }
+
+        [Fact]
+        public void TableActionTakesThePointsOfAWrongCellFillButPassesOneWrongCell()
+        {
+            ushort[][] fills = { new ushort[] { 2, 2 }, new ushort[] { 1, 1 } };
+            CheckList result = Check("TableAction",
+                Question2(new[] { new[] { "품목", "수량" }, new[] { "사과", "10" } }, fills),
+                Question2(new[] { new[] { "품목", "수량" }, new[] { "사과", "12" } }, new[] { new ushort[] { 2, 1 }, new ushort[] { 1, 1 } }));
+
+            Assert.Equal(0, Score(result, "셀 배경"));
+            Assert.Equal("10", result.Children.Single(c => c.Name == "입력").Items.Single().Expect);
+            Assert.Equal(new[] { 5, 10, 0, 10, 5, 10, 5 }, result.Children.Select(c => c.Score));
+        }
+
+        /// <summary>Question 2 on page 1 with a chart (an OLE object kept in storage) or without.</summary>
+        private static HwpWriter Chart(bool chart)
+        {
+            HwpWriter w = Document().BinaryItem(2, 1, "OLE");
+            HwpWriter.Records r = w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "2").SectionDefine(1)
+                .Paragraph(0, 0, 0, 0, chart ? HwpWriter.Control(11, "gso ") : "차트");
+            if (chart)
+                r.Shape(1, "$ole", 20000, 10000).Add(HwpWriter.Tag.SHAPE_COMPONENT_OLE, 3, Data(0u, 20000, 10000, (ushort)1, 0u, 0, 0u));
+            return w;
+        }
+
+        [Fact]
+        public void ChartActionReportsAMissingChartAsInvalid()
+        {
+            Assert.Empty(Check("ChartAction", Chart(true), Chart(true)).Items);
+
+            CheckList result = Check("ChartAction", Chart(true), Chart(false), false);
+
+            Assert.Equal("차트", result.Items.Single().Name);
+        }
+
+        /// <summary>Question 3 on page 2: the marker "3" and a paragraph "(1) [eq] (2) [eq]".</summary>
+        private static HwpWriter Question3(string script1, string script2)
+        {
+            HwpWriter w = Document();
+            w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
+                .Paragraph(0, 0, 0, 4, "3")
+                .Paragraph(0, 0, 0, 0, "(1) " + HwpWriter.Control(11, "eqed") + " (2) " + HwpWriter.Control(11, "eqed"))
+                .Object(1, "eqed", 3000, 1000).Add(HwpWriter.Tag.EQEDIT, 2, Data(0u, script1, 1000u, 0u, (short)0))
+                .Object(1, "eqed", 3000, 1000).Add(HwpWriter.Tag.EQEDIT, 2, Data(0u, script2, 1000u, 0u, (short)0));
+            return w;
+        }
+
+        [Fact]
+        public void EquationActionTakesThePointsOfAWrongEquation()
+        {
+            CheckList result = Check("EquationAction", Question3("a over b", "sqrt {x}"), Question3("a over b", "sqrt {y}"));
+
+            Assert.Equal(new[] { 20, 0 }, result.Children.Select(c => c.Score));
         }
 
         [Fact]

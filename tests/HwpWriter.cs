@@ -77,6 +77,40 @@ namespace Tests
             {
                 return Add(Tag.CTRL_HEADER, level, Data(Id(id), property, 0, 0, width, height, 0, new byte[8], 0u, (ushort)0));
             }
+
+            /// <summary>
+            /// A table (tbl) whose cells hold the given texts row by row, each one paragraph in para
+            /// shape 0 and char shape 0, with the cell's border fill ID (1-based) from borderFills.
+            /// </summary>
+            public Records Table(int level, string[][] cells, ushort[][] borderFills)
+            {
+                Object(level, "tbl ", 20000, 5000);
+                MemoryStream rows = new MemoryStream();
+                foreach (string[] row in cells)
+                    rows.Write(System.BitConverter.GetBytes((ushort)1000), 0, 2);
+                Add(Tag.TABLE, level + 1, Data(0u, (ushort)cells.Length, (ushort)cells[0].Length, (ushort)0, new byte[8], rows.ToArray(), (ushort)1));
+                for (int r = 0; r < cells.Length; r++)
+                {
+                    for (int c = 0; c < cells[r].Length; c++)
+                    {
+                        Add(Tag.LIST_HEADER, level + 1, Data((ushort)1, 0u, (ushort)0, (ushort)c, (ushort)r, (ushort)1, (ushort)1, 5000u, 1000u, new byte[8], borderFills[r][c]));
+                        Paragraph(level + 1, 0, 0, 0, cells[r][c]);
+                    }
+                }
+                return this;
+            }
+
+            /// <summary>
+            /// A drawing object (gso) of the given kind ("$rec", "$ole", "$pic", "$tat", ...): the
+            /// object header and its SHAPE_COMPONENT (no rotation or scaling), which for kinds with
+            /// lines and fills ends with lineFill. The kind's own records follow at level + 2.
+            /// </summary>
+            public Records Shape(int level, string kind, uint width, uint height, byte[] lineFill = null)
+            {
+                Object(level, "gso ", width, height);
+                return Add(Tag.SHAPE_COMPONENT, level + 1, Data(Id(kind), Id(kind), 0, 0, (ushort)0, (ushort)1, (int)width, (int)height, width, height,
+                    0u, (ushort)0, 0, 0, (ushort)0, 1.0, 0.0, 0.0, 1.0, 0.0, 0.0, lineFill ?? new byte[0]));
+            }
         }
 
         /// <summary>Record tags of the HWP 5.0 format that the helpers write.</summary>
@@ -85,7 +119,8 @@ namespace Tests
             public const int FACE_NAME = 0x13, BORDER_FILL = 0x14, CHAR_SHAPE = 0x15, PARA_SHAPE = 0x19, STYLE = 0x1A;
             public const int PARA_HEADER = 0x42, PARA_TEXT = 0x43, PARA_CHAR_SHAPE = 0x44, CTRL_HEADER = 0x47, LIST_HEADER = 0x48;
             public const int PAGE_DEF = 0x49, FOOTNOTE_SHAPE = 0x4A, PAGE_BORDER_FILL = 0x4B, SHAPE_COMPONENT = 0x4C, TABLE = 0x4D;
-            public const int CTRL_DATA = 0x57, EQEDIT = 0x58;
+            public const int SHAPE_COMPONENT_RECTANGLE = 0x4F, SHAPE_COMPONENT_OLE = 0x54, SHAPE_COMPONENT_PICTURE = 0x55;
+            public const int CTRL_DATA = 0x57, EQEDIT = 0x58, SHAPE_COMPONENT_TEXTART = 0x5A, BIN_DATA = 0x12;
         }
 
         /// <summary>A control's four-letter ID as records hold it ("secd": 's' in the high byte).</summary>
@@ -99,6 +134,13 @@ namespace Tests
         {
             uint v = Id(id);
             return new string(new[] { (char)code, (char)(v & 0xFFFF), (char)(v >> 16), '\0', '\0', '\0', '\0', (char)code });
+        }
+
+        /// <summary>A binary data item: type 0 link, 1 embedded, 2 storage; stored as BIN000n.ext.</summary>
+        public HwpWriter BinaryItem(ushort type, ushort id, string ext)
+        {
+            DocInfo.Add(Tag.BIN_DATA, 0, Data(type, id, ext));
+            return this;
         }
 
         public HwpWriter FaceName(string face)
@@ -152,6 +194,7 @@ namespace Tests
                     case short s: w.Write(s); break;
                     case uint u: w.Write(u); break;
                     case int i: w.Write(i); break;
+                    case double d: w.Write(d); break;
                     case string str: w.Write((ushort)str.Length); w.Write(Encoding.Unicode.GetBytes(str)); break;
                     case byte[] bytes: w.Write(bytes); break;
                     default: throw new System.ArgumentException(v.GetType().Name);
