@@ -135,6 +135,47 @@ namespace Tests
             Assert.Equal(new[] { 20, 0 }, result.Children.Select(c => c.Score));
         }
 
+        /// <summary>
+        /// Question 4 on page 2: after the marker "4", twelve rectangles (width, height, fill colour,
+        /// text box text): the title, two backgrounds, three body boxes, three number boxes and three
+        /// number decorations.
+        /// </summary>
+        private static HwpWriter Question4(uint decoration3)
+        {
+            HwpWriter w = Document();
+            HwpWriter.Records r = w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
+                .Paragraph(0, 0, 0, 4, "4")
+                .Paragraph(0, 0, 0, 0, string.Concat(Enumerable.Repeat(HwpWriter.Control(11, "gso "), 12)));
+            object[][] shapes =
+            {
+                new object[] { 40000u, 8000u, 0xFFFF00u, "제목" },
+                new object[] { 50000u, 30000u, 0x0000FFu, null }, new object[] { 45000u, 30000u, 0x00FF00u, null },
+                new object[] { 30000u, 5000u, 0xFFFFFFu, "본문 하나" }, new object[] { 29000u, 5000u, 0xFFFFFFu, "본문 둘" },
+                new object[] { 28000u, 5000u, 0xFFFFFFu, "본문 셋" },
+                new object[] { 3000u, 3000u, 0xFFFFFFu, "1" }, new object[] { 2900u, 3000u, 0xFFFFFFu, "2" },
+                new object[] { 2800u, 3000u, 0xFFFFFFu, "3" },
+                new object[] { 3500u, 3500u, 0xFF0000u, null }, new object[] { 3400u, 3500u, 0x00FFFFu, null },
+                new object[] { 3300u, 3500u, decoration3, null },
+            };
+            foreach (object[] shape in shapes)
+            {
+                r.Shape(1, "$rec", (uint)shape[0], (uint)shape[1], Data(0u, 0, 1u, (byte)0, 1u, (uint)shape[2], 0u, -1));
+                if (shape[3] != null)
+                    r.TextBox(3, (string)shape[3]);
+                r.Add(HwpWriter.Tag.SHAPE_COMPONENT_RECTANGLE, 3, new byte[33]);
+            }
+            return w;
+        }
+
+        [Fact]
+        public void ShapeActionWantsANewColourForEachDecoration()
+        {
+            CheckList result = Check("ShapeAction", Question4(0xFF00FFu), Question4(0xFF0000u));
+
+            Assert.Equal(0, Score(result, "번호 꾸미기"));
+            Assert.Equal(105, result.Children.Sum(c => c.Score));
+        }
+
         [Fact]
         public void StyleActionTakesThePointsOfAWrongStyleName()
         {

@@ -111,6 +111,12 @@ namespace Tests
                 return Add(Tag.SHAPE_COMPONENT, level + 1, Data(Id(kind), Id(kind), 0, 0, (ushort)0, (ushort)1, (int)width, (int)height, width, height,
                     0u, (ushort)0, 0, 0, (ushort)0, 1.0, 0.0, 0.0, 1.0, 0.0, 0.0, lineFill ?? new byte[0]));
             }
+            /// <summary>A text box (LIST_HEADER) holding one paragraph in para shape 0 and char shape 0.</summary>
+            public Records TextBox(int level, string text)
+            {
+                Add(Tag.LIST_HEADER, level, Data((ushort)1, 0u, new byte[8], 0u));
+                return Paragraph(level, 0, 0, 0, text);
+            }
         }
 
         /// <summary>Record tags of the HWP 5.0 format that the helpers write.</summary>
