@@ -46,7 +46,6 @@ namespace Tests
             Open(source, target);
             string json;
             Assert.Equal(graded, m_machine.Check(action, null, null, null, out json));
-            File.WriteAllText("/tmp/cm2-" + action + ".json", json ?? "null");
             return CheckList.FromJSON(json);
         }
 
@@ -62,12 +61,15 @@ namespace Tests
                 .Style("바탕글", 0, 0).Style("개요 1", 0, 0);
         }
 
-        /// <summary>Question 1 on page 1: the marker "1" and two paragraphs in the given styles.</summary>
+        /// <summary>
+        /// Question 1 on page 1: the marker "1" and two paragraphs in styles 1 and style2. The first
+        /// ends in a private-use character, which has its own language slot.
+        /// </summary>
         private static HwpWriter Question1(byte style2, string text2)
         {
             HwpWriter w = Document();
             w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
-                .Paragraph(0, 0, 1, 0, "스타일을 적용하는 문단입니다.")
+                .Paragraph(0, 0, 1, 0, "스타일을 적용하는 문단입니다.\uE000")
                 .Paragraph(0, 0, style2, 0, text2);
             return w;
         }
@@ -176,6 +178,38 @@ namespace Tests
             Assert.Equal(105, result.Children.Sum(c => c.Score));
         }
 
+        /// <summary>
+        /// The document on page 3: a title (20 pt) with a ruby text and a bookmark, two subtitles and
+        /// an ending (14 pt), a body paragraph and a table (10 pt) with the page number position
+        /// (shape 0x80, four characters repeated). subtitle2 is the para shape of the second subtitle.
+        /// </summary>
+        private static HwpWriter Question5(ushort subtitle2)
+        {
+            HwpWriter w = Document().CharShape(0, 2000).CharShape(0, 1400).ParaShape(2 << 2).BorderFill();
+            w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
+                .Paragraph(0, 0, 0, 4, "2")
+                .Paragraph(0, 0, 0, 4, "가을 여행" + HwpWriter.Control(16, "tdut") + HwpWriter.Control(22, "bokm"), 0, 1)
+                .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("tdut"), "안내", "단풍 여행", 0u, 0u, 0u, 0u, 0u))
+                .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("bokm")))
+                .Paragraph(0, 0, 0, 0, "1. 일정", 0, 2)
+                .Paragraph(0, 0, 0, 0, "첫째 날은 바다를 보고 둘째 날은 산에 오릅니다.")
+                .Paragraph(0, subtitle2, 0, 0, "2. 비용", 0, 2)
+                .Paragraph(0, 0, 0, 0, HwpWriter.Control(21, "pgnp") + HwpWriter.Control(11, "tbl "))
+                .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("pgnp"), 0x0280u, '\0', '\0', '\0', '-'))
+                .Table(1, new[] { new[] { "교통", "숙박" }, new[] { "3만 원", "5만 원" } }, new[] { new ushort[] { 1, 1 }, new ushort[] { 1, 1 } })
+                .Paragraph(0, 0, 0, 0, "즐거운 여행 되세요", 0, 2);
+            return w;
+        }
+
+        [Fact]
+        public void DocumentActionTakesThePointsOfAWronglyAlignedSubtitle()
+        {
+            CheckList result = Check("DocumentAction", Question5(0), Question5(1));
+
+            Assert.Equal(0, Score(result, "소제목 서식"));
+            Assert.Equal(new[] { 55, 5, 5, 20, 0, 15, 10, 15, 5, 10, 5, 5 }, result.Children.Select(c => c.Score));
+        }
+
         [Fact]
         public void StyleActionTakesThePointsOfAWrongStyleName()
         {
@@ -185,6 +219,49 @@ namespace Tests
             Assert.Equal(10, Score(result, "문단 모양"));
             Assert.Equal(15, Score(result, "글자 모양"));
             Assert.Equal(10, Score(result, "입력"));
+        }
+
+        [Fact]
+        public void UnknownActionIsNotGraded()
+        {
+            CheckList result = Check("NoSuchAction", Question1(1, "둘"), Question1(1, "둘"), false);
+
+            Assert.StartsWith("NoSuchAction", result.Name);
+        }
+
+        [Fact]
+        public void OnBeginTwoPassWantsTheModelAnswer()
+        {
+            Parameter param = new Parameter();
+            param["Target"] = Question1(1, "둘").Save(Path.Combine(m_dir, "target.hwp"));
+
+            Assert.Throws<ArgumentException>(() => m_machine.OnBeginTwoPass(param));
+        }
+
+        [Fact]
+        public void CalculateScoreTotalsTheCategoriesOfEveryResult()
+        {
+            Open(Question1(1, "두 번째 문단입니다."), Question1(0, "두 번째 문단입니다."));
+            // The chart question fails on this model answer; a chart found gives no result (null).
+            string style, chart;
+            m_machine.Check("StyleAction", null, null, null, out style);
+            m_machine.Check("ChartAction", null, null, null, out chart);
+            ResultNode node = new ResultNode();
+            node.Results.Add(style);
+            node.Results.Add(chart);
+            node.Results.Add(null);
+
+            Assert.Equal(35, m_machine.CalculateScore(node));
+            Assert.Equal(50, node.MaxScore);
+        }
+
+        [Fact]
+        public void GetSummaryGivesTheTextPageByPage()
+        {
+            string path = Question1(1, "둘").Save(Path.Combine(m_dir, "summary.hwp"));
+
+            string nl = Environment.NewLine;
+            Assert.Equal("1" + nl + "스타일을 적용하는 문단입니다.\uE000" + nl + "둘" + nl, m_machine.GetSummary(path));
         }
     }
 }

@@ -201,6 +201,7 @@ namespace Tests
                     case uint u: w.Write(u); break;
                     case int i: w.Write(i); break;
                     case double d: w.Write(d); break;
+                    case char ch: w.Write((ushort)ch); break;
                     case string str: w.Write((ushort)str.Length); w.Write(Encoding.Unicode.GetBytes(str)); break;
                     case byte[] bytes: w.Write(bytes); break;
                     default: throw new System.ArgumentException(v.GetType().Name);
