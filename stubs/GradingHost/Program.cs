@@ -6,19 +6,29 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using MelvoVik.CM2;
-using MelvoVik.CM2.CheckModel;
 
 namespace GradingHost
 {
+    /// <summary>One plug-in as this host drives it, whichever host contract it implements.</summary>
+    internal interface IPlugin
+    {
+        /// <summary>OnBeginOnePass and OnBeginTwoPass with the model answer (Source) and the submission (Target).</summary>
+        void Begin(string source, string target);
+        bool Check(string action, out string json);
+        /// <summary>CalculateScore over the results the actions gave.</summary>
+        int CalculateScore(IEnumerable<string> results, out int maxScore);
+        void Destroy();
+    }
+
     public static class Program
     {
         /// <summary>The questions of the exam, each graded by one action of the plug-in.</summary>
         private static readonly string[] s_actions = { "StyleAction", "TableAction", "ChartAction", "EquationAction", "ShapeAction", "DocumentAction" };
 
         /// <summary>Plug-ins by the name given on the command line.</summary>
-        private static readonly Dictionary<string, Func<ICheckMachine>> s_plugins = new Dictionary<string, Func<ICheckMachine>>(StringComparer.OrdinalIgnoreCase)
+        private static readonly Dictionary<string, Func<IPlugin>> s_plugins = new Dictionary<string, Func<IPlugin>>(StringComparer.OrdinalIgnoreCase)
         {
-            { "CheckMachine", () => new MelvoVik.HwpLib.CheckMachine() },
+            { "CheckMachine", () => new CM2Plugin(new MelvoVik.HwpLib.CheckMachine()) },
         };
 
         public static int Main(string[] args)
@@ -29,40 +39,47 @@ namespace GradingHost
                 return 2;
             }
 
-            ICheckMachine machine = s_plugins[args[0]]();
-            IActionDelegate engine = machine.GetCheckMachine();
+            IPlugin plugin = s_plugins[args[0]]();
             try
             {
-                Parameter param = new Parameter();
-                param["Source"] = Path.GetFullPath(args[1]);
-                param["Target"] = Path.GetFullPath(args[2]);
-                engine.OnBeginOnePass(param);
-                engine.OnBeginTwoPass(param);
+                plugin.Begin(Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
 
-                ResultNode total = new ResultNode { Name = "합계" };
+                List<string> results = new List<string>();
                 foreach (string action in s_actions)
                 {
                     string json;
-                    bool graded = engine.Check(action, null, null, null, out json);
-                    Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
+                    try
+                    {
+                        bool graded = plugin.Check(action, out json);
+                        Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
+                    }
+                    catch (Exception e)
+                    {
+                        // The plug-in hands on only its own two kinds of failure; any other leaves
+                        // the question without a result.
+                        Console.WriteLine("{0}: 오류 - {1}", action, e.Message);
+                        continue;
+                    }
+                    // Both host contracts share the result's JSON form (MelvoVik.CheckCore).
                     Print(CheckList.FromJSON(json), "  ");
-                    total.Results.Add(json);
+                    results.Add(json);
                 }
 
-                int score = machine.CalculateScore(total);
-                Console.WriteLine("합계: {0} / {1}", score, total.MaxScore);
+                int maxScore;
+                int score = plugin.CalculateScore(results, out maxScore);
+                Console.WriteLine("합계: {0} / {1}", score, maxScore);
                 return 0;
             }
             finally
             {
-                machine.Destroy();
+                plugin.Destroy();
             }
         }
 
         private static void Print(CheckList list, string indent)
         {
             if (list.Name != null)
-                Console.WriteLine("{0}{1} {2}/{3}", indent, list.Name, list.Score, list.MaxScore);
+                Console.WriteLine(list.MaxScore > 0 ? "{0}{1} {2}/{3}" : "{0}{1}", indent, list.Name, list.Score, list.MaxScore);
             foreach (var item in list.Items)
                 Console.WriteLine("{0}  - {1}: 정답 '{2}', 제출 '{3}' ({4})", indent, item.Name, item.Expect, item.Value, item.Description);
             foreach (CheckList child in list.Children)
