@@ -163,7 +163,7 @@ namespace Tests
             {
                 r.Shape(1, "$rec", (uint)shape[0], (uint)shape[1], Data(0u, 0, 1u, (byte)0, 1u, (uint)shape[2], 0u, -1));
                 if (shape[3] != null)
-                    r.TextBox(3, (string)shape[3]);
+                    r.ParagraphList(3, (string)shape[3]);
                 r.Add(HwpWriter.Tag.SHAPE_COMPONENT_RECTANGLE, 3, new byte[33]);
             }
             return w;
@@ -180,20 +180,28 @@ namespace Tests
 
         /// <summary>
         /// The document on page 3: a title (20 pt) with a ruby text and a bookmark, two subtitles and
-        /// an ending (14 pt), a body paragraph and a table (10 pt) with the page number position
-        /// (shape 0x80, four characters repeated). subtitle2 is the para shape of the second subtitle.
+        /// an ending (14 pt), a body paragraph (10 pt) opening with a drop cap of the given style
+        /// (1: two lines) and closing with a footnote if one is given, and a table with the page
+        /// number position (shape 0x80, four characters repeated). subtitle2 is the para shape of
+        /// the second subtitle.
         /// </summary>
-        private static HwpWriter Question5(ushort subtitle2)
+        private static HwpWriter Question5(ushort subtitle2 = 0, uint dropCap = 1, string footnote = null)
         {
             HwpWriter w = Document().CharShape(0, 2000).CharShape(0, 1400).ParaShape(2 << 2).BorderFill();
-            w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
+            HwpWriter.Records r = w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
                 .Paragraph(0, 0, 0, 4, "2")
                 .Paragraph(0, 0, 0, 4, "가을 여행" + HwpWriter.Control(16, "tdut") + HwpWriter.Control(22, "bokm"), 0, 1)
                 .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("tdut"), "안내", "단풍 여행", 0u, 0u, 0u, 0u, 0u))
                 .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("bokm")))
                 .Paragraph(0, 0, 0, 0, "1. 일정", 0, 2)
-                .Paragraph(0, 0, 0, 0, "첫째 날은 바다를 보고 둘째 날은 산에 오릅니다.")
-                .Paragraph(0, subtitle2, 0, 0, "2. 비용", 0, 2)
+                .Paragraph(0, 0, 0, 0, HwpWriter.Control(11, "gso ") + "째 날은 바다를 보고 둘째 날은 산에 오릅니다."
+                    + (footnote == null ? "" : HwpWriter.Control(17, "fn  ")));
+            r.Shape(1, "$rec", 2000, 2000, Data(0u, 0, 0u, (byte)0, 0u),
+                    Data((ushort)0, 1, (ushort)12291, (ushort)0x8000, (ushort)0, 1, (ushort)28673, (ushort)8, dropCap))
+                .ParagraphList(3, "첫").Add(HwpWriter.Tag.SHAPE_COMPONENT_RECTANGLE, 3, new byte[33]);
+            if (footnote != null)
+                r.Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("fn  "), (ushort)1, '\0', '\0', ')', (byte)0)).ParagraphList(2, footnote);
+            r.Paragraph(0, subtitle2, 0, 0, "2. 비용", 0, 2)
                 .Paragraph(0, 0, 0, 0, HwpWriter.Control(21, "pgnp") + HwpWriter.Control(11, "tbl "))
                 .Add(HwpWriter.Tag.CTRL_HEADER, 1, Data(Id("pgnp"), 0x0280u, '\0', '\0', '\0', '-'))
                 .Table(1, new[] { new[] { "교통", "숙박" }, new[] { "3만 원", "5만 원" } }, new[] { new ushort[] { 1, 1 }, new ushort[] { 1, 1 } })
@@ -204,10 +212,28 @@ namespace Tests
         [Fact]
         public void DocumentActionTakesThePointsOfAWronglyAlignedSubtitle()
         {
-            CheckList result = Check("DocumentAction", Question5(0), Question5(1));
+            CheckList result = Check("DocumentAction", Question5(), Question5(subtitle2: 1));
 
             Assert.Equal(0, Score(result, "소제목 서식"));
             Assert.Equal(new[] { 55, 5, 5, 20, 0, 15, 10, 15, 5, 10, 5, 5 }, result.Children.Select(c => c.Score));
+        }
+
+        [Fact]
+        public void DocumentActionScoresTheDropCapAfterComparingIt()
+        {
+            CheckList dropCap = Check("DocumentAction", Question5(), Question5(dropCap: 2)).Children.Single(c => c.Name == "문단 첫 글자 장식");
+
+            Assert.Equal(0, dropCap.Score);
+            Assert.Equal("모양", dropCap.Items.Single().Name);
+        }
+
+        [Fact]
+        public void DocumentActionCountsTheWordsOfAMissingFootnote()
+        {
+            CheckList result = Check("DocumentAction", Question5(footnote: "이 글의 사진은 모두 직접 찍은 것입니다."), Question5());
+
+            Assert.Equal(0, Score(result, "각주"));
+            Assert.Equal(50, Score(result, "입력"));
         }
 
         [Fact]

@@ -103,16 +103,22 @@ namespace Tests
             /// <summary>
             /// A drawing object (gso) of the given kind ("$rec", "$ole", "$pic", "$tat", ...): the
             /// object header and its SHAPE_COMPONENT (no rotation or scaling), which for kinds with
-            /// lines and fills ends with lineFill. The kind's own records follow at level + 2.
+            /// lines and fills ends with lineFill; controlData is the object's parameter set, if any.
+            /// The kind's own records follow at level + 2.
             /// </summary>
-            public Records Shape(int level, string kind, uint width, uint height, byte[] lineFill = null)
+            public Records Shape(int level, string kind, uint width, uint height, byte[] lineFill = null, byte[] controlData = null)
             {
                 Object(level, "gso ", width, height);
+                if (controlData != null)
+                    Add(Tag.CTRL_DATA, level + 1, controlData);
                 return Add(Tag.SHAPE_COMPONENT, level + 1, Data(Id(kind), Id(kind), 0, 0, (ushort)0, (ushort)1, (int)width, (int)height, width, height,
                     0u, (ushort)0, 0, 0, (ushort)0, 1.0, 0.0, 0.0, 1.0, 0.0, 0.0, lineFill ?? new byte[0]));
             }
-            /// <summary>A text box (LIST_HEADER) holding one paragraph in para shape 0 and char shape 0.</summary>
-            public Records TextBox(int level, string text)
+            /// <summary>
+            /// A paragraph list (LIST_HEADER of a text box, a note, ...) holding one paragraph in para
+            /// shape 0 and char shape 0.
+            /// </summary>
+            public Records ParagraphList(int level, string text)
             {
                 Add(Tag.LIST_HEADER, level, Data((ushort)1, 0u, new byte[8], 0u));
                 return Paragraph(level, 0, 0, 0, text);
