@@ -30,7 +30,7 @@ namespace Tests
             Directory.Delete(m_dir, true);
         }
 
-        private Parameter Open(HwpWriter source, HwpWriter target)
+        private void Open(HwpWriter source, HwpWriter target)
         {
             m_machine.Destroy();
             Parameter param = new Parameter();
@@ -38,7 +38,6 @@ namespace Tests
             param["Target"] = target.Save(Path.Combine(m_dir, "target" + m_count + ".hwp"));
             m_machine.OnBeginOnePass(param);
             m_machine.OnBeginTwoPass(param);
-            return param;
         }
 
         private CheckList Check(string action, HwpWriter source, HwpWriter target, bool graded = true)
