@@ -134,11 +134,10 @@ namespace MelvoVik.HwpLib
                     sb.AppendLine(para.Text);
                 }
 
-                // Drops the final two characters, which is the trailing line terminator on
-                // platforms where it is two characters long, so no separator follows the last
-                // paragraph.
-                if (sb.Length > 1)
-                    sb.Remove(sb.Length - 2, 2);
+                // Drops the trailing line terminator (two characters on Windows, one under Mono),
+                // so no separator follows the last paragraph.
+                if (sb.Length >= Environment.NewLine.Length)
+                    sb.Remove(sb.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
                 return sb.ToString();
             }
@@ -746,13 +745,13 @@ namespace MelvoVik.HwpLib
         /// </summary>
         public int GetMajorLanguage()
         {
-            var count = new int[6];
+            var count = new int[Constants.LANGUAGE_MAX];
             var text = this.Text;
 
             foreach (var ch in text)
             {
                 var lang = Constants.GetLanguage(ch);
-                // The counts array has six slots, so GetLanguage must return 0 to 5.
+                // One slot per value GetLanguage can return, 0 to LANGUAGE_USER.
                 count[lang]++;
             }
 
