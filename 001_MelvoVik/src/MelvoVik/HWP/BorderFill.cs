@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.IO;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

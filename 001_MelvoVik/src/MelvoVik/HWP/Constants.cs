@@ -723,4 +723,28 @@ namespace MelvoVik.HWP
     }
     #endregion
   }
+
+  // ShapeComponent 의 매개변수 집합에서 쓰는 ID (값은 Constants.ParameterID)
+  public enum ParamIDOfParameterSetID : ushort
+  {
+    PST_DROPCAP = Constants.ParameterID.DropCap,
+    PST_CMD     = Constants.ParameterID.DrawCtrlHyperlink
+  }
+
+  public enum ParamIDOfDropCap : ushort
+  {
+    pidDropCapStyle = Constants.ParameterID.DropCapStyle
+  }
+
+  public enum ParamIDOfClickHere : ushort
+  {
+    Command   = Constants.ParameterID.CommandString,
+    HyperText = Constants.ParameterID.Hyperlink
+  }
+
+  // 문단 첫 글자 장식 모양
+  public enum DropCap : uint
+  {
+    DROPCAPSTYLE_NONE, DROPCAPSTYLE_DOUBLELINE, DROPCAPSTYLE_TRIPLELINE, DROPCAPSTYLE_MARGIN
+  }
 }

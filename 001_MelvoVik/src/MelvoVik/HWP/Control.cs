@@ -3,6 +3,7 @@ using System.Text;
 using System.Linq;
 
 using MelvoVik.HWP;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using MelvoVik.HWP;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

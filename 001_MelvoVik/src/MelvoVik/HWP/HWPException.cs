@@ -1,4 +1,5 @@
 using System;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 
 using MelvoVik.HWP;
-using ZLibNet;
 using OpenMcdf;
 
 namespace MelvoVik.HWP
@@ -163,7 +162,7 @@ namespace MelvoVik.HWP
             // Version compatibility is checked before any other stream is read, so unsupported
             // files fail with HWPUnavailableVersionException.
             if (!Header.IsCompatible)
-                throw new HWPUnavailableVersionException(new Version(Header.Version));
+                throw new HWPUnavailableVersionException(new System.Version(Header.Version));
 
             // DocInfo
             CFStream docInfo = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);
@@ -201,7 +200,7 @@ namespace MelvoVik.HWP
             CFStream fileheader = m_refSource.RootStorage.GetStream(HWPSTREAM_FILEHEADER);
             Header = new HwpFileHeader(fileheader.GetData());
             if (!Header.IsCompatible)
-                throw new HWPUnavailableVersionException(new Version(Header.Version));
+                throw new HWPUnavailableVersionException(new System.Version(Header.Version));
 
             // DocInfo
             CFStream docInfo = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

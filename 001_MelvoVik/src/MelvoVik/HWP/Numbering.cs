@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 using MelvoVik.CheckModel;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

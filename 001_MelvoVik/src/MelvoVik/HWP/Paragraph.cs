@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using MelvoVik.HWP;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {
@@ -243,7 +244,7 @@ namespace MelvoVik.HWP
                 if(isLine)
                     this.LineFormat = new LineFormat(_doc, _version, reader);
                 else
-                    this.LineFormat = new LineFormat(0, LineFormat.LineType.NONE, 0);
+                    this.LineFormat = new LineFormat(0, 0, 0);
 
                 if (isFill)
                     this.FillFormat = new FillFormat(_doc, _version, reader);
@@ -300,12 +301,12 @@ namespace MelvoVik.HWP
         /// <param name="_paramSet"></param>
         private void ProcessDropCap(HLParamSet _paramSet)
         {
-            if (!ParamSet.Contains((UInt32)ParamIDOfParameterSetID.PST_DROPCAP))
+            if (!ParamSet.Contains((ushort)ParamIDOfParameterSetID.PST_DROPCAP))
                 return;
-            HLParamItem item = ParamSet[(UInt32)ParamIDOfParameterSetID.PST_DROPCAP];
+            HLParamItem item = ParamSet[(ushort)ParamIDOfParameterSetID.PST_DROPCAP];
             HLParamSet dropCap = item.Data as HLParamSet;
 
-            HLParamItem dropCapStyle = dropCap[(UInt32)ParamIDOfDropCap.pidDropCapStyle];
+            HLParamItem dropCapStyle = dropCap[(ushort)ParamIDOfDropCap.pidDropCapStyle];
             switch ((UInt32)dropCapStyle.Data)
             {
                 case (UInt32)DropCap.DROPCAPSTYLE_NONE:         DropCapStyle = "없음";   break;
@@ -325,19 +326,19 @@ namespace MelvoVik.HWP
         {
             if (_paramSet == null)
                 return;
-            if (!_paramSet.Contains((UInt32)ParamIDOfParameterSetID.PST_CMD))
+            if (!_paramSet.Contains((ushort)ParamIDOfParameterSetID.PST_CMD))
                 return;
-            HLParamItem item = _paramSet[(UInt32)ParamIDOfParameterSetID.PST_CMD];
+            HLParamItem item = _paramSet[(ushort)ParamIDOfParameterSetID.PST_CMD];
             HLParamSet cmdSet = item.Data as HLParamSet;
 
-            if (cmdSet.Contains((UInt32)ParamIDOfClickHere.Command))
+            if (cmdSet.Contains((ushort)ParamIDOfClickHere.Command))
             {
-                HLParamItem command = cmdSet[(UInt32)ParamIDOfClickHere.Command];
+                HLParamItem command = cmdSet[(ushort)ParamIDOfClickHere.Command];
                 Hyperlink = new Hyperlink(command.Data as String);
             }
-            else if(cmdSet.Contains((UInt32)ParamIDOfClickHere.HyperText))
+            else if(cmdSet.Contains((ushort)ParamIDOfClickHere.HyperText))
             {
-                HLParamItem hyperText = cmdSet[(UInt32)ParamIDOfClickHere.HyperText];
+                HLParamItem hyperText = cmdSet[(ushort)ParamIDOfClickHere.HyperText];
                 Hyperlink = new Hyperlink(hyperText.Data as String);
             }
         }

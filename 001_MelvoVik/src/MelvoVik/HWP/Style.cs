@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {

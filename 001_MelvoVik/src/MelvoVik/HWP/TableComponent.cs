@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP {
     public class TableComponent : Component {
@@ -42,13 +43,16 @@ namespace MelvoVik.HWP {
                 ListHeader cell = new ListHeader(_doc, _version, record, ListHeader.ContainerType.Cell);
                 for (int i = 0; i < cell.ParagraphCount; i++) cell.Add(_doc, _version, _record.Pop());
 
+                if (cell.Row < 0 || cell.Row >= RowCount || cell.Column < 0 || cell.Column >= ColumnCount)
+                    throw new HWPInvalidOperationException("셀 위치가 표의 범위를 벗어났습니다.");
+
                 CellTable[cell.Row][cell.Column] = cell;
-                for (int i = 1; i < cell.ColumnSpan; i++) {
+                for (int i = 1; i < cell.ColumnSpan && cell.Column + i < ColumnCount; i++) {
                     CellTable[cell.Row][cell.Column + i] = new ListHeader(cell);
                     CellTable[cell.Row][cell.Column + i].IsMerged = true;
                 }
-                for (int i = 1; i < cell.RowSpan; i++) {
-                    for (int j = 0; j < cell.ColumnSpan; j++) {
+                for (int i = 1; i < cell.RowSpan && cell.Row + i < RowCount; i++) {
+                    for (int j = 0; j < cell.ColumnSpan && cell.Column + j < ColumnCount; j++) {
                         CellTable[cell.Row + i][cell.Column + j] = new ListHeader(cell);
                         CellTable[cell.Row + i][cell.Column + j].IsMerged = true;
                     }

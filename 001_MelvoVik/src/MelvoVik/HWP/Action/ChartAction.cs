@@ -57,7 +57,7 @@ namespace MelvoVik.HWP.Action
             if (src_anchor == null)
                 throw new CheckErrorException("정답 문서에 2번 문제 번호가 없습니다.");
 
-            var src_chart = src_page.GetControl("$ole", anchor: src_anchor) as OLEComponent;
+            var src_chart = src_page.GetControl("$ole", _start: src_anchor) as OLEComponent;
             if (src_chart == null)
                 throw new CheckErrorException("정답 문서에 차트가 없습니다.");
             
@@ -69,7 +69,7 @@ namespace MelvoVik.HWP.Action
             if (target_anchor == null)
                 throw new CheckInvalidException("문제 번호", src_anchor.Text, null, "1번 문제 번호가 없습니다.");
 
-            var target_chart = target_page.GetControl("$ole", anchor: target_anchor) as OLEComponent;
+            var target_chart = target_page.GetControl("$ole", _start: target_anchor) as OLEComponent;
             if (target_chart == null)
                 throw new CheckInvalidException("차트", "있음", null, "사용자 문서에 차트가 없습니다.");
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using MelvoVik.CheckModel;
-using MelvoVik.HWP.HVReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +7,9 @@ using System.Text;
 
 namespace MelvoVik.HWP.Action
 {
+    // MelvoVik.Difference (the word-diff engine of HwpLib) would hide the host's Difference.
+    using Difference = MelvoVik.CheckModel.Difference;
+
     /// <summary>
     /// 채점 모듈입니다.
     /// </summary>

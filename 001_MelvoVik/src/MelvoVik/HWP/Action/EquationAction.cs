@@ -57,11 +57,11 @@ namespace MelvoVik.HWP.Action
 
             // The answer document must hold two equations after the anchor; item picks the first
             // and second.
-            var src_eq1 = src_page.GetControl("eqed", anchor: src_anchor, item: 1) as Equation;
+            var src_eq1 = src_page.GetControl("eqed", _start: src_anchor, _index: 1) as Equation;
             if (src_eq1 == null)
                 throw new CheckErrorException("정답 문서에 첫번째 수식이 없습니다.");
                         
-            var src_eq2 = src_page.GetControl("eqed", anchor: src_anchor, item: 2) as Equation;
+            var src_eq2 = src_page.GetControl("eqed", _start: src_anchor, _index: 2) as Equation;
             if (src_eq2 == null)
                 throw new CheckErrorException("정답 문서에 두번째 수식이 없습니다.");
             

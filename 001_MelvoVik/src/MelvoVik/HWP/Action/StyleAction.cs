@@ -7,6 +7,9 @@ using MelvoVik.OfficeInterop;
 
 namespace MelvoVik.HWP.Action
 {
+    // MelvoVik.Difference (the word-diff engine of HwpLib) would hide the host's Difference.
+    using Difference = MelvoVik.CheckModel.Difference;
+
     // 스타일 액션 클래스
     public class StyleAction : IHWPAction
     {

@@ -61,7 +61,7 @@ namespace MelvoVik.HWP.Action
             if (src_anchor == null)
                 throw new CheckErrorException("정답 문서에 2번 문제 번호가 없습니다.");
 
-            var src_table = src_page.GetControl("tbl ", anchor: src_anchor) as TableComponent;
+            var src_table = src_page.GetControl("tbl ", _start: src_anchor) as TableComponent;
             if (src_table == null)
                 throw new CheckErrorException("정답 문서에 표가 없습니다.");
 
@@ -75,7 +75,7 @@ namespace MelvoVik.HWP.Action
             if (target_anchor == null)
                 throw new CheckInvalidException("문제 번호", src_anchor.Text, null, "1번 문제 번호가 없습니다.");
 
-            var target_table = target_page.GetControl("tbl ", anchor: target_anchor) as TableComponent;
+            var target_table = target_page.GetControl("tbl ", _start: target_anchor) as TableComponent;
             if (target_table == null)
                 throw new CheckInvalidException("표", "있음", null, "사용자 문서에 표가 없습니다.");
 
