@@ -40,7 +40,7 @@ namespace MelvoVik.HWP
                 // The low 2 bits give the storage type and bits 4-5 give the compression mode.
                 ushort tmp = br.ReadUInt16();
                 Type = Constants.BINARY_TYPE[tmp & 0x03];
-                Compress = Constants.BINARY_COMPRESS[(tmp & 0x30) >> 1];
+                Compress = Constants.BINARY_COMPRESS[(tmp & 0x30) >> 4];
                 ushort len = 0;
 
                 switch (tmp & 0x03)

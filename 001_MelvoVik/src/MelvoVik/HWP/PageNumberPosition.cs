@@ -25,15 +25,15 @@ namespace MelvoVik.HWP
 			{
 				uint field1 = br.ReadUInt32();
 
-				// The low byte picks the number shape. 80 and 81 are repeat styles outside the
+				// The low byte picks the number shape. 0x80 and 0x81 are repeat styles outside the
 				// lookup table.
 				NumberShapeIndex = (byte)(field1 & 0xFF);
 				switch (NumberShapeIndex)
 				{
-					case 80:
+					case 0x80:
 						NumberShape = "4가지 문자 반복";
 						break;
-					case 81:
+					case 0x81:
 						NumberShape = "사용자 지정 문자 반복";
 						break;
 					default:
@@ -57,7 +57,7 @@ namespace MelvoVik.HWP
 
 		public string GetPageNumber(int _number)
 		{
-			// The shape index, not the shape label, drives the formatting, so shapes 80 and 81
+			// The shape index, not the shape label, drives the formatting, so shapes 0x80 and 0x81
 			// still pass their raw code.
 			string body = Constants.GetNumberingSymbol(NumberShapeIndex, _number, UserSymbol);
 			return (IsAlwaysHyphen) ? string.Format("- {0} -", body) : body;

@@ -420,7 +420,7 @@ namespace MelvoVik.HWP
         
         public int GetMajorLanguage()
         {
-            int[] Lang = new int[ 6 ];
+            int[] Lang = new int[ Constants.LANGUAGE_MAX ];
             int max = 0;
             int index;
 

@@ -158,7 +158,6 @@ namespace MelvoVik.HWP.Action
             List<Paragraph> tRemove = new List<Paragraph>() { ty, ty2, ty3 };
             fault += this.CheckBody(src, target, sTitle, tTitle, sRemove, tRemove, uidResult, pnResult, inputResult);
             uidResult.Score = uidResult.HasData ? 0 : uidResult.MaxScore;
-            pfResult.Score = pfResult.HasData ? 0 : pfResult.MaxScore;
             pnResult.Score = pnResult.HasData ? 0 : pnResult.MaxScore;
 
             // 소제목
@@ -203,6 +202,7 @@ namespace MelvoVik.HWP.Action
                     if (sDropcap.RightMargin != tDropcap.RightMargin) pfResult.Add("본문과의 간격", sDropcap.RightMargin, tDropcap.RightMargin, "정답과 다릅니다.", false);
                 }
             }
+            pfResult.Score = pfResult.HasData ? 0 : pfResult.MaxScore;
 
             // 그림
             CheckList picResult = null;
@@ -481,6 +481,7 @@ namespace MelvoVik.HWP.Action
                 title.Add("제목", src.Text, null, "제목이 없습니다.", false);
                 CheckList calcResult = new CheckList("제목");
                 calcResult.Add("제목", src.Text, null, "제목을 작성하지 않았습니다.");
+                input.AddChild(calcResult);
                 // A missing title costs one fault per whitespace-separated word. Consecutive
                 // separators yield empty entries, which also count.
                 string[] words = src.Text.Split(' ', '\t', '\n');
@@ -548,6 +549,7 @@ namespace MelvoVik.HWP.Action
                 title.Add(name, src.Text, null, $"{name}이 없습니다.", false);
                 CheckList calcResult = new CheckList(name);
                 calcResult.Add(name, src.Text, null, $"{name}을 작성하지 않았습니다.");
+                input.AddChild(calcResult);
                 string[] words = src.Text.Split(' ', '\t', '\n');
                 fault = words.Length;
             }
@@ -883,6 +885,7 @@ namespace MelvoVik.HWP.Action
                     result.Add(msg, $"{sFootnote.NoteNumbering} {sFootnote.Container.Text}", null, "각주를 작성하지 않았습니다.", false);
                     CheckList calcResult = new CheckList(msg);
                     calcResult.Add("입력", sFootnote.Container.Text, null, "각주를 작성하지 않았습니다.");
+                    input.AddChild(calcResult);
                     string[] words = sFootnote.Container.Text.Split(' ', '\t', '\n');
                     fault += words.Length;
                 }
