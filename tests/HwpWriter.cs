@@ -17,6 +17,8 @@ namespace Tests
         public readonly Records DocInfo = new Records();
         public readonly List<Records> Sections = new List<Records> { new Records() };
         public readonly Dictionary<string, byte[]> BinData = new Dictionary<string, byte[]>();
+        /// <summary>Writes DocInfo in the layout of ID_MAPPINGS (see MappedDocInfo), which MelvoVik.HWP reads.</summary>
+        public bool IdMappings;
 
         public Records Section0 { get { return Sections[0]; } }
 
@@ -121,6 +123,7 @@ namespace Tests
             public const int PAGE_DEF = 0x49, FOOTNOTE_SHAPE = 0x4A, PAGE_BORDER_FILL = 0x4B, SHAPE_COMPONENT = 0x4C, TABLE = 0x4D;
             public const int SHAPE_COMPONENT_RECTANGLE = 0x4F, SHAPE_COMPONENT_OLE = 0x54, SHAPE_COMPONENT_PICTURE = 0x55;
             public const int CTRL_DATA = 0x57, EQEDIT = 0x58, SHAPE_COMPONENT_TEXTART = 0x5A, BIN_DATA = 0x12;
+            public const int DOCUMENT_PROPERTIES = 0x10, ID_MAPPINGS = 0x11, TAB_DEF = 0x16, NUMBERING = 0x17, BULLET = 0x18;
         }
 
         /// <summary>A control's four-letter ID as records hold it ("secd": 's' in the high byte).</summary>
@@ -180,6 +183,13 @@ namespace Tests
             return this;
         }
 
+        /// <summary>A tab definition without tabs.</summary>
+        public HwpWriter TabDef()
+        {
+            DocInfo.Add(Tag.TAB_DEF, 0, Data(0u, 0));
+            return this;
+        }
+
         /// <summary>Joins little-endian values into record data: byte, ushort, short, uint, int, string (WCHAR length + UTF-16), byte[].</summary>
         public static byte[] Data(params object[] values)
         {
@@ -213,7 +223,7 @@ namespace Tests
                 BitConverter(Version).CopyTo(header, 32);
                 BitConverter(Compressed ? 1u : 0u).CopyTo(header, 36);
                 Write(root, "FileHeader", header, false);
-                Write(root, "DocInfo", DocInfo.ToArray(), Compressed);
+                Write(root, "DocInfo", IdMappings ? MappedDocInfo() : DocInfo.ToArray(), Compressed);
                 Storage body = root.CreateStorage("BodyText");
                 for (int i = 0; i < Sections.Count; i++)
                     Write(body, "Section" + i, Sections[i].ToArray(), Compressed);
@@ -225,6 +235,39 @@ namespace Tests
                 }
             }
             return output.ToArray();
+        }
+
+        /// <summary>
+        /// DocInfo as a word processor writes it: DOCUMENT_PROPERTIES, ID_MAPPINGS with the count of
+        /// each kind, then the DocInfo records one level below in the order of those counts (binary
+        /// data, face names once for each of the seven language groups, border fills, char shapes,
+        /// tab defs, numberings, bullets, para shapes, styles).
+        /// </summary>
+        private byte[] MappedDocInfo()
+        {
+            int[] slots = { Tag.BIN_DATA, Tag.FACE_NAME, Tag.FACE_NAME, Tag.FACE_NAME, Tag.FACE_NAME, Tag.FACE_NAME, Tag.FACE_NAME, Tag.FACE_NAME,
+                Tag.BORDER_FILL, Tag.CHAR_SHAPE, Tag.TAB_DEF, Tag.NUMBERING, Tag.BULLET, Tag.PARA_SHAPE, Tag.STYLE };
+            List<KeyValuePair<int, byte[]>> records = new List<KeyValuePair<int, byte[]>>();
+            BinaryReader r = new BinaryReader(new MemoryStream(DocInfo.ToArray()));
+            while (r.BaseStream.Position < r.BaseStream.Length)
+            {
+                uint header = r.ReadUInt32();
+                uint size = header >> 20 == 0xFFF ? r.ReadUInt32() : header >> 20;
+                records.Add(new KeyValuePair<int, byte[]>((int)(header & 0x3FF), r.ReadBytes((int)size)));
+            }
+            Records items = new Records();
+            MemoryStream counts = new MemoryStream();
+            for (int i = 0; i < 18; i++)
+            {
+                int n = 0;
+                foreach (KeyValuePair<int, byte[]> record in records)
+                    if (i < slots.Length && record.Key == slots[i] && ++n > 0)
+                        items.Add(record.Key, 1, record.Value);
+                counts.Write(System.BitConverter.GetBytes(n), 0, 4);
+            }
+            Records head = new Records().Add(Tag.DOCUMENT_PROPERTIES, 0, Data((ushort)1, (ushort)1, (ushort)1, (ushort)1, (ushort)1, (ushort)1, (ushort)1, 0u, 0u, 0u))
+                .Add(Tag.ID_MAPPINGS, 0, counts.ToArray());
+            return Data(head.ToArray(), items.ToArray());
         }
 
         public string Save(string path)

@@ -2,6 +2,7 @@
 // more: creates the plug-in named on the command line, opens the model answer and the submission
 // (OnBeginOnePass, OnBeginTwoPass with Source and Target), grades each question with its action
 // (Check), totals the results (CalculateScore), prints them and lets the plug-in go (Destroy).
+// CheckMachine is called through the contract MelvoVik.CM2, HWP through the older MelvoVik.CheckModel.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,11 +16,18 @@ namespace GradingHost
         /// <summary>The questions of the exam, each graded by one action of the plug-in.</summary>
         private static readonly string[] s_actions = { "StyleAction", "TableAction", "ChartAction", "EquationAction", "ShapeAction", "DocumentAction" };
 
-        /// <summary>Plug-ins by the name given on the command line.</summary>
-        private static readonly Dictionary<string, Func<ICheckMachine>> s_plugins = new Dictionary<string, Func<ICheckMachine>>(StringComparer.OrdinalIgnoreCase)
+        /// <summary>The older plug-in's actions: it has no ShapeAction.</summary>
+        private static readonly string[] s_olderActions = { "StyleAction", "TableAction", "ChartAction", "EquationAction", "DocumentAction" };
+
+        /// <summary>Plug-ins by the name given on the command line, each graded through its contract.</summary>
+        private static readonly Dictionary<string, Func<string, string, int>> s_plugins = new Dictionary<string, Func<string, string, int>>(StringComparer.OrdinalIgnoreCase)
         {
-            { "CheckMachine", () => new MelvoVik.HwpLib.CheckMachine() },
+            { "CheckMachine", (source, target) => Grade(new MelvoVik.HwpLib.CheckMachine(), source, target) },
+            { "HWP", (source, target) => Grade(new MelvoVik.HWP.HWP(), source, target) },
         };
+
+        /// <summary>IActionDelegate.Check, the same in both contracts.</summary>
+        private delegate bool CheckAction(string action, string jsonParams, string jsonData, string jsonAnswer, out string json);
 
         public static int Main(string[] args)
         {
@@ -28,35 +36,71 @@ namespace GradingHost
                 Console.Error.WriteLine("usage: GradingHost.exe <plug-in: " + string.Join(", ", s_plugins.Keys) + "> <model answer.hwp> <submission.hwp>");
                 return 2;
             }
+            return s_plugins[args[0]](Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
+        }
 
-            ICheckMachine machine = s_plugins[args[0]]();
+        /// <summary>A plug-in of the contract MelvoVik.CM2.</summary>
+        private static int Grade(ICheckMachine machine, string source, string target)
+        {
             IActionDelegate engine = machine.GetCheckMachine();
             try
             {
                 Parameter param = new Parameter();
-                param["Source"] = Path.GetFullPath(args[1]);
-                param["Target"] = Path.GetFullPath(args[2]);
+                param["Source"] = source;
+                param["Target"] = target;
                 engine.OnBeginOnePass(param);
                 engine.OnBeginTwoPass(param);
 
                 ResultNode total = new ResultNode { Name = "합계" };
-                foreach (string action in s_actions)
-                {
-                    string json;
-                    bool graded = engine.Check(action, null, null, null, out json);
-                    Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
-                    Print(CheckList.FromJSON(json), "  ");
-                    total.Results.Add(json);
-                }
-
-                int score = machine.CalculateScore(total);
-                Console.WriteLine("합계: {0} / {1}", score, total.MaxScore);
-                return 0;
+                CheckAll(s_actions, engine.Check, total);
+                return PrintTotal(machine.CalculateScore(total), total);
             }
             finally
             {
                 machine.Destroy();
             }
+        }
+
+        /// <summary>A plug-in of the older contract MelvoVik.CheckModel.</summary>
+        private static int Grade(MelvoVik.CheckModel.ICheckMachine machine, string source, string target)
+        {
+            MelvoVik.CheckModel.IActionDelegate engine = machine.GetCheckMachine();
+            try
+            {
+                MelvoVik.CheckModel.CheckModel.Parameter param = new MelvoVik.CheckModel.CheckModel.Parameter();
+                param["Source"] = source;
+                param["Target"] = target;
+                engine.OnBeginOnePass(param);
+                engine.OnBeginTwoPass(param);
+
+                MelvoVik.CheckModel.ResultNode total = new MelvoVik.CheckModel.ResultNode { Name = "합계" };
+                CheckAll(s_olderActions, engine.Check, total);
+                return PrintTotal(machine.CalculateScore(total), total);
+            }
+            finally
+            {
+                machine.Destroy();
+            }
+        }
+
+        /// <summary>Grades each question, prints its result and hands the result to the total.</summary>
+        private static void CheckAll(string[] actions, CheckAction check, ResultNode total)
+        {
+            foreach (string action in actions)
+            {
+                string json;
+                bool graded = check(action, null, null, null, out json);
+                Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
+                // Both contracts write the JSON of the same MelvoVik.CheckCore list.
+                Print(CheckList.FromJSON(json), "  ");
+                total.Results.Add(json);
+            }
+        }
+
+        private static int PrintTotal(int score, ResultNode total)
+        {
+            Console.WriteLine("합계: {0} / {1}", score, total.MaxScore);
+            return 0;
         }
 
         private static void Print(CheckList list, string indent)

@@ -127,9 +127,8 @@ namespace MelvoVik.HWP
 				foreach (var para in Paragraphs)
 					sb.AppendLine(para.Text);
 				// Strips the trailing line break that AppendLine adds after the last paragraph.
-				// This assumes a two-character newline.
-				if (sb.Length > 1)
-					sb.Remove(sb.Length - 2, 2);
+				if (sb.Length >= Environment.NewLine.Length)
+					sb.Remove(sb.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 				return sb.ToString();
 			}
 		}

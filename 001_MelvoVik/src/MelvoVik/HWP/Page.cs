@@ -110,10 +110,10 @@ namespace MelvoVik.HWP
                 }
 
                 // AppendLine adds Environment.NewLine after every paragraph, so this drops the
-                // trailing two characters. On Windows those are "\r\n". With no paragraphs the
+                // trailing one ("\r\n" on Windows, "\n" under Mono). With no paragraphs the
                 // length is 0 and nothing is removed.
-                if (sb.Length > 1)
-                    sb.Remove(sb.Length - 2, 2);
+                if (sb.Length >= Environment.NewLine.Length)
+                    sb.Remove(sb.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
                 return sb.ToString();
             }

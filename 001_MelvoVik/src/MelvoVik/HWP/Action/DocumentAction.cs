@@ -653,9 +653,9 @@ namespace MelvoVik.HWP.Action
                 tBuilder.AppendLine(src.Text);
             }
 
-            // Strips the final AppendLine newline, which is two characters on Windows.
-            if (sBuilder.Length > 2) sBuilder.Remove(sBuilder.Length - 2, 2);
-            if (tBuilder.Length > 2) tBuilder.Remove(tBuilder.Length - 2, 2);
+            // Strips the final AppendLine newline (two characters on Windows, one under Mono).
+            if (sBuilder.Length > Environment.NewLine.Length) sBuilder.Remove(sBuilder.Length - Environment.NewLine.Length, Environment.NewLine.Length);
+            if (tBuilder.Length > Environment.NewLine.Length) tBuilder.Remove(tBuilder.Length - Environment.NewLine.Length, Environment.NewLine.Length);
             string srcStr = sBuilder.ToString();
             string targetStr = tBuilder.ToString();
             int r;
