@@ -6,6 +6,11 @@ using MelvoVik.HWP;
 using Xunit;
 using static Tests.HwpWriter;
 
+// Mono now and then fails to load DotNetZip when two test classes first inflate a document at the
+// same moment (BadImageFormatException "Method has zero rva" in zlib.ZStream, every later inflate of
+// the run failing too); the classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
