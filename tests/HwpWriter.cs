@@ -105,13 +105,25 @@ namespace Tests
             /// <summary>
             /// A drawing object (gso) of the given kind ("$rec", "$ole", "$pic", "$tat", ...): the
             /// object header and its SHAPE_COMPONENT (no rotation or scaling), which for kinds with
-            /// lines and fills ends with lineFill. The kind's own records follow at level + 2.
+            /// lines and fills ends with lineFill; controlData is the object's parameter set, if any.
+            /// The kind's own records follow at level + 2.
             /// </summary>
-            public Records Shape(int level, string kind, uint width, uint height, byte[] lineFill = null)
+            public Records Shape(int level, string kind, uint width, uint height, byte[] lineFill = null, byte[] controlData = null)
             {
                 Object(level, "gso ", width, height);
+                if (controlData != null)
+                    Add(Tag.CTRL_DATA, level + 1, controlData);
                 return Add(Tag.SHAPE_COMPONENT, level + 1, Data(Id(kind), Id(kind), 0, 0, (ushort)0, (ushort)1, (int)width, (int)height, width, height,
                     0u, (ushort)0, 0, 0, (ushort)0, 1.0, 0.0, 0.0, 1.0, 0.0, 0.0, lineFill ?? new byte[0]));
+            }
+            /// <summary>
+            /// A paragraph list (LIST_HEADER of a text box, a note, ...) holding one paragraph in para
+            /// shape 0 and char shape 0.
+            /// </summary>
+            public Records ParagraphList(int level, string text)
+            {
+                Add(Tag.LIST_HEADER, level, Data((ushort)1, 0u, new byte[8], 0u));
+                return Paragraph(level, 0, 0, 0, text);
             }
         }
 
@@ -205,6 +217,7 @@ namespace Tests
                     case uint u: w.Write(u); break;
                     case int i: w.Write(i); break;
                     case double d: w.Write(d); break;
+                    case char ch: w.Write((ushort)ch); break;
                     case string str: w.Write((ushort)str.Length); w.Write(Encoding.Unicode.GetBytes(str)); break;
                     case byte[] bytes: w.Write(bytes); break;
                     default: throw new System.ArgumentException(v.GetType().Name);

@@ -2,32 +2,35 @@
 // more: creates the plug-in named on the command line, opens the model answer and the submission
 // (OnBeginOnePass, OnBeginTwoPass with Source and Target), grades each question with its action
 // (Check), totals the results (CalculateScore), prints them and lets the plug-in go (Destroy).
-// CheckMachine is called through the contract MelvoVik.CM2, HWP through the older MelvoVik.CheckModel.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using MelvoVik.CM2;
-using MelvoVik.CM2.CheckModel;
 
 namespace GradingHost
 {
+    /// <summary>One plug-in as this host drives it, whichever host contract it implements.</summary>
+    internal interface IPlugin
+    {
+        /// <summary>OnBeginOnePass and OnBeginTwoPass with the model answer (Source) and the submission (Target).</summary>
+        void Begin(string source, string target);
+        bool Check(string action, out string json);
+        /// <summary>CalculateScore over the results the actions gave.</summary>
+        int CalculateScore(IEnumerable<string> results, out int maxScore);
+        void Destroy();
+    }
+
     public static class Program
     {
         /// <summary>The questions of the exam, each graded by one action of the plug-in.</summary>
         private static readonly string[] s_actions = { "StyleAction", "TableAction", "ChartAction", "EquationAction", "ShapeAction", "DocumentAction" };
 
-        /// <summary>The older plug-in's actions: it has no ShapeAction.</summary>
-        private static readonly string[] s_olderActions = { "StyleAction", "TableAction", "ChartAction", "EquationAction", "DocumentAction" };
-
-        /// <summary>Plug-ins by the name given on the command line, each graded through its contract.</summary>
-        private static readonly Dictionary<string, Func<string, string, int>> s_plugins = new Dictionary<string, Func<string, string, int>>(StringComparer.OrdinalIgnoreCase)
+        /// <summary>Plug-ins by the name given on the command line.</summary>
+        private static readonly Dictionary<string, Func<IPlugin>> s_plugins = new Dictionary<string, Func<IPlugin>>(StringComparer.OrdinalIgnoreCase)
         {
-            { "CheckMachine", (source, target) => Grade(new MelvoVik.HwpLib.CheckMachine(), source, target) },
-            { "HWP", (source, target) => Grade(new MelvoVik.HWP.HWP(), source, target) },
+            { "CheckMachine", () => new CM2Plugin(new MelvoVik.HwpLib.CheckMachine()) },
+            { "HWP", () => new CheckModelPlugin(new MelvoVik.HWP.HWP()) },
         };
-
-        /// <summary>IActionDelegate.Check, the same in both contracts.</summary>
-        private delegate bool CheckAction(string action, string jsonParams, string jsonData, string jsonAnswer, out string json);
 
         public static int Main(string[] args)
         {
@@ -36,77 +39,48 @@ namespace GradingHost
                 Console.Error.WriteLine("usage: GradingHost.exe <plug-in: " + string.Join(", ", s_plugins.Keys) + "> <model answer.hwp> <submission.hwp>");
                 return 2;
             }
-            return s_plugins[args[0]](Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
-        }
 
-        /// <summary>A plug-in of the contract MelvoVik.CM2.</summary>
-        private static int Grade(ICheckMachine machine, string source, string target)
-        {
-            IActionDelegate engine = machine.GetCheckMachine();
+            IPlugin plugin = s_plugins[args[0]]();
             try
             {
-                Parameter param = new Parameter();
-                param["Source"] = source;
-                param["Target"] = target;
-                engine.OnBeginOnePass(param);
-                engine.OnBeginTwoPass(param);
+                plugin.Begin(Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
 
-                ResultNode total = new ResultNode { Name = "합계" };
-                CheckAll(s_actions, engine.Check, total);
-                return PrintTotal(machine.CalculateScore(total), total);
+                List<string> results = new List<string>();
+                foreach (string action in s_actions)
+                {
+                    string json;
+                    try
+                    {
+                        bool graded = plugin.Check(action, out json);
+                        Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
+                    }
+                    catch (Exception e)
+                    {
+                        // The plug-in hands on only its own two kinds of failure; any other leaves
+                        // the question without a result.
+                        Console.WriteLine("{0}: 오류 - {1}", action, e.Message);
+                        continue;
+                    }
+                    // Both host contracts share the result's JSON form (MelvoVik.CheckCore).
+                    Print(CheckList.FromJSON(json), "  ");
+                    results.Add(json);
+                }
+
+                int maxScore;
+                int score = plugin.CalculateScore(results, out maxScore);
+                Console.WriteLine("합계: {0} / {1}", score, maxScore);
+                return 0;
             }
             finally
             {
-                machine.Destroy();
+                plugin.Destroy();
             }
-        }
-
-        /// <summary>A plug-in of the older contract MelvoVik.CheckModel.</summary>
-        private static int Grade(MelvoVik.CheckModel.ICheckMachine machine, string source, string target)
-        {
-            MelvoVik.CheckModel.IActionDelegate engine = machine.GetCheckMachine();
-            try
-            {
-                MelvoVik.CheckModel.CheckModel.Parameter param = new MelvoVik.CheckModel.CheckModel.Parameter();
-                param["Source"] = source;
-                param["Target"] = target;
-                engine.OnBeginOnePass(param);
-                engine.OnBeginTwoPass(param);
-
-                MelvoVik.CheckModel.ResultNode total = new MelvoVik.CheckModel.ResultNode { Name = "합계" };
-                CheckAll(s_olderActions, engine.Check, total);
-                return PrintTotal(machine.CalculateScore(total), total);
-            }
-            finally
-            {
-                machine.Destroy();
-            }
-        }
-
-        /// <summary>Grades each question, prints its result and hands the result to the total.</summary>
-        private static void CheckAll(string[] actions, CheckAction check, ResultNode total)
-        {
-            foreach (string action in actions)
-            {
-                string json;
-                bool graded = check(action, null, null, null, out json);
-                Console.WriteLine("{0}: {1}", action, graded ? "채점" : "채점하지 못함");
-                // Both contracts write the JSON of the same MelvoVik.CheckCore list.
-                Print(CheckList.FromJSON(json), "  ");
-                total.Results.Add(json);
-            }
-        }
-
-        private static int PrintTotal(int score, ResultNode total)
-        {
-            Console.WriteLine("합계: {0} / {1}", score, total.MaxScore);
-            return 0;
         }
 
         private static void Print(CheckList list, string indent)
         {
             if (list.Name != null)
-                Console.WriteLine("{0}{1} {2}/{3}", indent, list.Name, list.Score, list.MaxScore);
+                Console.WriteLine(list.MaxScore > 0 ? "{0}{1} {2}/{3}" : "{0}{1}", indent, list.Name, list.Score, list.MaxScore);
             foreach (var item in list.Items)
                 Console.WriteLine("{0}  - {1}: 정답 '{2}', 제출 '{3}' ({4})", indent, item.Name, item.Expect, item.Value, item.Description);
             foreach (CheckList child in list.Children)
