@@ -29,6 +29,7 @@ namespace GradingHost
         private static readonly Dictionary<string, Func<IPlugin>> s_plugins = new Dictionary<string, Func<IPlugin>>(StringComparer.OrdinalIgnoreCase)
         {
             { "CheckMachine", () => new CM2Plugin(new MelvoVik.HwpLib.CheckMachine()) },
+            { "HWP", () => new CheckModelPlugin(new MelvoVik.HWP.HWP()) },
         };
 
         public static int Main(string[] args)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using MelvoVik.HWP;
+using TagID = MelvoVik.HwpLib.TagID;
 
 namespace MelvoVik.HWP
 {
@@ -419,7 +420,7 @@ namespace MelvoVik.HWP
         
         public int GetMajorLanguage()
         {
-            int[] Lang = new int[ 6 ];
+            int[] Lang = new int[ Constants.LANGUAGE_MAX ];
             int max = 0;
             int index;
 
