@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using HwpLib;
 using HwpLib.HWP;
 using Xunit;
@@ -36,6 +37,7 @@ namespace Tests
         public void FileThatIsNoCompoundFileIsRefused()
         {
             Assert.Throws<OpenMcdf.CFFileFormatException>(() => new HwpFile(new MemoryStream(new byte[1024])));
+            Assert.Throws<OpenMcdf.CFFileFormatException>(() => new HwpFile(new MemoryStream(Encoding.ASCII.GetBytes("hello\n"))));
         }
     }
 }

@@ -169,7 +169,7 @@ namespace HWPSCORING
 
         protected void LoadUpdateFiles()
         {
-            string path = Directory.GetCurrentDirectory();
+            string path = Program.CurrentDirectory;
             // Appends a "/" unless the path already ends with one, e.g. "C:\app" becomes "C:\app/"
             // followed by the update folder name.
             path += (path.EndsWith("/")) ? Program.UPDATE_FOLDER : "/" + Program.UPDATE_FOLDER;

@@ -43,7 +43,16 @@ namespace GradingHost
             IPlugin plugin = s_plugins[args[0]]();
             try
             {
-                plugin.Begin(Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
+                try
+                {
+                    plugin.Begin(Path.GetFullPath(args[1]), Path.GetFullPath(args[2]));
+                }
+                catch (Exception e)
+                {
+                    // A document the plug-in refuses (not HWP, missing) ends the run, reported like a failed question.
+                    Console.WriteLine("문서 열기: 오류 - {0}", e.Message);
+                    return 1;
+                }
 
                 List<string> results = new List<string>();
                 foreach (string action in s_actions)

@@ -110,8 +110,9 @@ namespace OpenMcdf
             {
                 return open();
             }
-            catch (FileFormatException e)
+            catch (Exception e) when (e is FileFormatException || e is EndOfStreamException)
             {
+                // Input shorter than a compound-file header ends in EndOfStreamException.
                 throw new CFFileFormatException(e.Message, e);
             }
         }

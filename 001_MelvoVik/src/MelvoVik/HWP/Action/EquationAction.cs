@@ -73,7 +73,7 @@ namespace MelvoVik.HWP.Action
             if (target_anchor == null)
                 throw new CheckInvalidException("문제 번호", src_anchor.Text, null, "3번 문제 번호가 없습니다.");
 
-            var result = new CheckList("차트 작성");
+            var result = new CheckList("수식 작성");
             var eq1_score = result.AddChild(new CheckList("수식 1", 20));
             var eq2_score = result.AddChild(new CheckList("수식 2", 20));
 
