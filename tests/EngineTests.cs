@@ -54,6 +54,18 @@ namespace Tests
             Assert.True(p[0].MinIndex > p[1].MaxIndex);
         }
 
+        [Theory]
+        [InlineData("가 나 다 라", "가나 다라", PatternType.SubSpace, 2)]
+        [InlineData("가나 다라", "가 나 다 라", PatternType.AddSpace, 2)]
+        [InlineData("가 나 다 라", "가 나 다라", PatternType.SubSpace, 1)]
+        public void SpacingPatternsHoldOnlyTheGapsThatDiffer(string model, string answer, PatternType type, int spaces)
+        {
+            BasePattern[] p = Patterns(model, answer);
+            Assert.All(p, _p => Assert.Equal(type, _p.Type));
+            // ScoreHtml.CheckWords처럼: 띄어쓰기 탈자는 AddValue의, 띄어쓰기 첨자는 RemoveValue의 공백을 셉니다.
+            Assert.Equal(spaces, p.Sum(_p => (type == PatternType.SubSpace ? _p.AddValue : _p.RemoveValue).Count(_c => _c == ' ')));
+        }
+
         [Fact]
         public void BaseInputViewMarksTheMistakesInTheAnswerText()
         {

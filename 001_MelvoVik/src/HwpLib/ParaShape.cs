@@ -182,7 +182,7 @@ namespace HwpLib
 	                    text = Math.Round(HLConstant.ChangeUnit(this.LineSpacing, HLConstant.UnitType.pt),0) + " pt";
 	                    break;
 	            }
-	            return this.LineSpacingType + ": " + this.LineSpacing;
+	            return this.LineSpacingType + ": " + text;
 	        }
 	    }
 

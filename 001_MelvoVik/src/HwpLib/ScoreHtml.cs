@@ -733,7 +733,7 @@ namespace HwpLib
                 // paragraph in the drop cap's text box.
                 CharShape charShape1 = src.Textbox.Paragraphs[0].CharShapes[0].Shape;
                 dropCapItem.AddItem(new ResultItem("모양", src.DropCapStyle, string.Empty, SCORE_DROPCAP));
-                dropCapItem.AddItem(new ResultItem("글꼴", charShape1[0].DefaultFace, string.Empty, SCORE_DROPCAP));
+                dropCapItem.AddItem(new ResultItem("글꼴", charShape1[0].Face, string.Empty, SCORE_DROPCAP));
                 dropCapItem.AddItem(new ResultItem("글자색", charShape1.ForegroundColor.ToColorString(), string.Empty, SCORE_DROPCAP));
                 dropCapItem.AddItem(new ResultItem("선", ScoreHtmlObject.GetLineText(src), string.Empty, SCORE_DROPCAP));
                 dropCapItem.AddItem(new ResultItem("면 색", src.ColorFill.BackgroundColor.ToColorString(), string.Empty, SCORE_DROPCAP));
@@ -884,7 +884,7 @@ namespace HwpLib
                 oleItem.Description = "차트를 작성하지 않았습니다.";
                 HLCtrlComponentOLE oleInfo = src.Object as HLCtrlComponentOLE;
                 // A missing chart lists each expected property with a -5 deduction.
-                oleItem.AddItem(new ResultItem("위치", (src.IsLikeCharacter ? "일반 글자처럼 취급" : src.PositionText), string.Empty, SCORE_CHART));
+                oleItem.AddItem(new ResultItem("위치", position, string.Empty, SCORE_CHART));
                 oleItem.AddItem(new ResultItem("크기", PointTomm(src.Width, 2) + " x " + PointTomm(src.Height, 2), string.Empty, SCORE_CHART));
                 oleItem.AddItem(new ResultItem("선", ScoreHtmlObject.GetLineText(oleInfo), string.Empty, SCORE_CHART));
                 oleItem.AddItem(new ResultItem("여백", string.Format("왼쪽: {0} 오른쪽: {1} 위쪽: {2} 아래쪽: {3}", PointTomm(src.LeftMargin, 2), PointTomm(src.RightMargin, 2), PointTomm(src.TopMargin, 2), PointTomm(src.BottomMargin, 2)), string.Empty, SCORE_CHART));
@@ -948,7 +948,7 @@ namespace HwpLib
                 int sum = -19 + -9 * (table.ColumnCount - 1) + -14 + -12;
                 if (table.HasCaption)
                 {
-                    int wordCount = table.Caption.GetText().Split(true, new string[] { "\n", "\t", "\r\n", "\n" }).Length;
+                    int wordCount = table.Caption.GetText().Split(true, new string[] { " ", "\t", "\r\n", "\n" }).Length;
                     sum += -3 + wordCount * SCORE_REMOVED_WORD;
                 }
                 tableItem.ItemName = ITEM_TABLE_MAKE;

@@ -605,7 +605,7 @@ namespace HwpLib
 
         internal static void CheckCaption(ResultItem resultList, string szCategory, HLCtrlTable srcTable, HLCtrlTable destTable)
         {
-            string[] szDividers = new string[] { "\n", "\t", "\r\n", "\n" };
+            string[] szDividers = new string[] { " ", "\t", "\r\n", "\n" };
             ResultItem result = new ResultItem("캡션", 0);
 
             // Key caption adds 1 and answer caption adds 2, so 0 means neither table has one, 1

@@ -49,7 +49,7 @@ namespace MelvoVik
         {
             List<BasePattern> patterns = new List<BasePattern>();
             int limit = _answer.Length;     // 뒤쪽 패턴이 이미 차지한 답안 단어의 시작
-            foreach (Difference.EditScript edit in _script.OrderByDescending(_edit => _edit.FromIndex))
+            foreach (Difference.EditScript edit in _script.SelectMany(_edit => SplitSpacing(_model, _answer, _edit)).OrderByDescending(_edit => _edit.FromIndex))
             {
                 BasePattern pattern = MakePattern(_model, _answer, edit, limit);
                 patterns.Add(pattern);
@@ -74,7 +74,7 @@ namespace MelvoVik
             int removedWords = removed.Count(IsWord), addedWords = added.Count(IsWord),
                 removedSpaces = removed.Count(_word => _word == SPACE), addedSpaces = added.Count(_word => _word == SPACE);
 
-            if (removedSpaces != addedSpaces && string.Concat(removed.Where(_word => _word != SPACE)) == string.Concat(added.Where(_word => _word != SPACE)))
+            if (IsSpacingOnly(removed, added))
             {
                 // 띄어쓰기만 다릅니다. 없는 공백만 빠졌으면 이웃한 답안 단어를 함께 묶어 화면에서 바꿀 자리를 만듭니다.
                 pattern.Type = addedSpaces > removedSpaces ? PatternType.SubSpace : PatternType.AddSpace;
@@ -111,6 +111,61 @@ namespace MelvoVik
             if (pattern.Type != PatternType.Sub)
                 pattern.InvalidList.AddRange(Enumerable.Range(from, fromCount));
             return pattern;
+        }
+
+        /// <summary>
+        /// 띄어쓰기만 다른 덩어리를 양쪽의 공백 수가 같은 단어 경계에서 나누고, 그 같은 공백은 뺍니다.
+        /// 조각마다 다른 띄어쓰기만 남으므로 빠지거나 더한 공백만 셉니다. 양쪽이 같은 조각은 버립니다.
+        /// </summary>
+        private static IEnumerable<Difference.EditScript> SplitSpacing(string[] _model, string[] _answer, Difference.EditScript _edit)
+        {
+            int from = _edit.FromIndex, to = _edit.ToIndex, fromEnd = from + _edit.FromCount, toEnd = to + _edit.ToCount;
+            if (!IsSpacingOnly(_answer.Skip(from).Take(_edit.FromCount).ToArray(), _model.Skip(to).Take(_edit.ToCount).ToArray()))
+            {
+                yield return _edit;
+                yield break;
+            }
+            Dictionary<int, int[]> answerGaps = Gaps(_answer, from, fromEnd), modelGaps = Gaps(_model, to, toEnd);
+            foreach (int offset in answerGaps.Keys.OrderBy(_offset => _offset))
+            {
+                int[] answerGap = answerGaps[offset], modelGap;
+                if (!modelGaps.TryGetValue(offset, out modelGap) || answerGap[1] - answerGap[0] != modelGap[1] - modelGap[0])
+                    continue;
+                if (!_answer.Skip(from).Take(answerGap[0] - from).SequenceEqual(_model.Skip(to).Take(modelGap[0] - to)))
+                    yield return new Difference.EditScript(from, answerGap[0] - from, to, modelGap[0] - to);
+                from = answerGap[1];
+                to = modelGap[1];
+            }
+            if (!_answer.Skip(from).Take(fromEnd - from).SequenceEqual(_model.Skip(to).Take(toEnd - to)))
+                yield return new Difference.EditScript(from, fromEnd - from, to, toEnd - to);
+        }
+
+        /// <summary>
+        /// [_begin, _end)의 단어 경계: 공백을 뺀 글자 위치마다 그 자리에 있는 공백들의 [시작, 끝) 인덱스.
+        /// </summary>
+        private static Dictionary<int, int[]> Gaps(string[] _words, int _begin, int _end)
+        {
+            Dictionary<int, int[]> gaps = new Dictionary<int, int[]>();
+            int offset = 0, run = _begin;
+            for (int i = _begin; i < _end; i++)
+            {
+                if (_words[i] == SPACE)
+                    continue;
+                gaps[offset] = new[] { run, i };
+                offset += _words[i].Length;
+                run = i + 1;
+            }
+            gaps[offset] = new[] { run, _end };
+            return gaps;
+        }
+
+        /// <summary>
+        /// 공백 수만 다르고 공백이 아닌 단어와 구분자는 같은지.
+        /// </summary>
+        private static bool IsSpacingOnly(string[] _removed, string[] _added)
+        {
+            return _removed.Count(_word => _word == SPACE) != _added.Count(_word => _word == SPACE)
+                && string.Concat(_removed.Where(_word => _word != SPACE)) == string.Concat(_added.Where(_word => _word != SPACE));
         }
 
         /// <summary>
