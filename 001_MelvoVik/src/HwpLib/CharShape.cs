@@ -18,16 +18,16 @@ namespace HwpLib
         private const uint CHARSHAPE_PROPERTY_UNDERLINE_TYPE = 0x0000000C; // 밑줄 종류; 0 없음, 1 아래, 2 사용 안 함, 3 위
         private const uint CHARSHAPE_PROPERTY_UNDERLINE_SHAPE = 0x000000F0; // 밑줄 모양; 0 ~ 16
         private const uint CHARSHAPE_PROPERTY_BORDER_SHAPE = 0x00000300; // 테두리 모양(0 없음)
-        private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x00000C00; // 그림자 종류(비스듬하게, 연속, 없음)
+        private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x00001800; // 그림자 종류(비스듬하게, 연속, 없음)
         private const uint CHARSHAPE_PROPERTY_EMBOSSING = 0x00001000; // 양각; 0 사용 안 함, 1 사용
         private const uint CHARSHAPE_PROPERTY_ENGRAVING = 0x00002000; // 음각; 0 사용 안 함, 1 사용
         private const uint CHARSHAPE_PROPERTY_SUP = 0x00004000; // 위 첨자; 0 사용 안 함, 1 사용
         private const uint CHARSHAPE_PROPERTY_SUB = 0x00008000; // 밑 첨자; 0 사용 안 함, 1 사용
-        private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x000E0000;
-        private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x00F00000; // 강조점 종류
-        private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 0x01000000;
-        private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x1E000000; // 외곽선 모양
-        private const uint CHARSHAPE_PROPERTY_KERNING = 0x20000000; // Kerning 사용 여부
+        private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x001C0000;
+        private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x01E00000; // 강조점 종류
+        private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 0x02000000;
+        private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x3C000000; // 외곽선 모양
+        private const uint CHARSHAPE_PROPERTY_KERNING = 0x40000000; // Kerning 사용 여부
 
         /// <summary>
         /// 언어별 글꼴 정보를 갖는 FaceName 객체에 대한 참조를 가지고 있습니다.
