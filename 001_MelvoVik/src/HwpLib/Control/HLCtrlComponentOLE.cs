@@ -49,7 +49,7 @@ namespace HwpLib.Control
         /// <summary>개체의 테두리 굵기. HWPUNIT단위</summary>
         public int BorderWidth { get { return m_nBorderWidth; } }
         /// <summary>개체 테두리의 선 종류</summary>
-        public string LineType { get { return HLConstant.COMMON_LINE_SHAPE[m_dwBorderProperty & 0x3f]; } }
+        public string LineType { get { return ((m_dwBorderProperty & 0x3f) < HLConstant.COMMON_LINE_SHAPE.Length) ? HLConstant.COMMON_LINE_SHAPE[m_dwBorderProperty & 0x3f] : "미지정"; } }
         /// <summary>개체의 선 끝 모양</summary>
         public string LineCapShape { get { return HLConstant.LINE_CAP[(m_dwBorderProperty >> 6) & 0x7]; } }
         /// <summary>개체의 시작 화살표 모양</summary>
