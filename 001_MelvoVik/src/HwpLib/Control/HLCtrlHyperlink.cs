@@ -21,10 +21,10 @@ namespace HwpLib.Control
         public HLCtrlHyperlink(HLParagraph _para, HwpRecord _record)
             : base(_para, _record)
         {
-            Regex regex = new Regex(@"([\w\W]+);([0-9])+;([0-9])+;([0-9])+;", RegexOptions.IgnoreCase);
+            Regex regex = new Regex(@"([\w\W]+);([0-9]+);([0-9]+);([0-9]+);", RegexOptions.IgnoreCase);
             Match match = regex.Match(m_szCommand);
 
-            if (match.Groups.Count != 5)
+            if (!match.Success)
             {
                 m_szAddress = string.Format("파싱 오류({0})", m_szCommand);
                 return;
