@@ -394,7 +394,7 @@ namespace HwpLib.Control
                 catch (KeyNotFoundException) { }
             }
 
-            if (_record.Count == 0) return;
+            if (record.Count == 0) return;
 
             int nPos = 0;
 
@@ -405,7 +405,7 @@ namespace HwpLib.Control
 
             // A text box list header is followed by exactly ParagraphCount paragraph records,
             // taken from the front one at a time.
-            if (record.GetChild(nPos).ID == TagID.HWPTAG_LIST_HEADER)
+            if (record.Count > 0 && record.GetChild(nPos).ID == TagID.HWPTAG_LIST_HEADER)
             {
                 m_refListHeader = new HLListHeader(m_refParagraph, record.GetChild(nPos++),
                     HLListHeader.ContainerType.Textbox);
