@@ -64,7 +64,7 @@ namespace HwpLib
 
             // 부모 컨테이너가 리스트 컨테이너라면 마진을 고려한다.
             HLListContainer listcontainer = _parent as HLListContainer;
-            Rect pmargin = System.Windows.Rect.Empty;
+            Rect pmargin = new Rect();
             if (listcontainer != null)
                 pmargin = listcontainer.InnerMargin;
 
@@ -158,9 +158,9 @@ namespace HwpLib
         {
             double height = 0;
             for (int i = 0; i < m_refColumnDefine.ColumnCount; ++i)
-                height += GetSize(i).Height;
-            // The height is the rounded mean of the column heights: 100, 120 and 90 give 103.
-            this.m_nHeight = (int)System.Math.Round(height / m_refColumnDefine.ColumnCount, 0);
+                height = System.Math.Max(height, GetSize(i).Height);
+            // The height is the rounded height of the tallest column: 100, 120 and 90 give 120.
+            this.m_nHeight = (int)System.Math.Round(height, 0);
         }
     }
 }
