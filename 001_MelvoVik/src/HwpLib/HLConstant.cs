@@ -634,6 +634,7 @@ namespace HwpLib
 			else if(_char >= 0x0000 && _char <= 0x024f) return LANGUAGE_ENGLISH; // LATIN
 			else if(_char >= 0x1e00 && _char <= 0x1eff) return LANGUAGE_ENGLISH; // LATIN EXTENDED ADDITIONAL
 			else if(_char >= 0x3400 && _char <= 0x4dbf) return LANGUAGE_CHINESE; // CJK UNIFIED
+			else if(_char >= 0x4e00 && _char <= 0x9fff) return LANGUAGE_CHINESE; // CJK UNIFIED
 			else if(_char >= 0xf900 && _char <= 0xfaff) return LANGUAGE_CHINESE; // CJK COMPATIBILITY
 			else if(_char >= 0x3040 && _char <= 0x312f) return LANGUAGE_JAPANESE; // HIRAGANA
 			else if(_char >= 0x0250 && _char <= 0x1fff) return LANGUAGE_ETC; // LATIN EXTENDED-B
