@@ -183,13 +183,13 @@ namespace HwpLib
                         if (dwResult == SplitCharacter)
                         {
                             isLineBreak = false;
-                            ptTemp.X = rectChar.X;
+                            ptTemp.X = rectChar.X + Math.Round(rectChar.Width * (1 + (double)aCharShape[nCharShapeIndex].Shape.FaceSBL[HLConstant.GetLanguage(wch)] / 100), 0);
                             ptTemp.Y = rectChar.Y;
                         }
                         if ((dwResult & SplitLine) == SplitLine)
                         {
                             isLineBreak = true;
-                            ptTemp.X = rectChar.X;
+                            ptTemp.X = rectChar.X + Math.Round(rectChar.Width * (1 + (double)aCharShape[nCharShapeIndex].Shape.FaceSBL[HLConstant.GetLanguage(wch)] / 100), 0);
                             ptTemp.Y = rectChar.Y;
                             nRight = 0;
                             nBottom = 0;
@@ -216,6 +216,7 @@ namespace HwpLib
                     switch (wch)
                     {
                         case '\t':
+                            i += 7;
                             break;
                         case '\n':
                             break;
@@ -234,12 +235,15 @@ namespace HwpLib
                                 break;
                             }
                         case '\u0010':
+                            nControlIndex++;
                             i += 7;
                             break;
                         case '\u0011':
+                            nControlIndex++;
                             i += 7;
                             break;
                         case '\u0012':
+                            nControlIndex++;
                             i += 7;
                             break;
                         case '\0':
@@ -265,6 +269,12 @@ namespace HwpLib
                         case '\u0008':
                         case '\u0013':
                         case '\u0014':
+                            i += 7;
+                            break;
+                        case '\u0015':
+                        case '\u0016':
+                        case '\u0017':
+                            nControlIndex++;
                             i += 7;
                             break;
                         default:
