@@ -335,6 +335,7 @@ namespace HwpLib
 				Console.WriteLine("문서 정보를 읽는 도중 오류가 발생했습니다.");
 				Console.WriteLine(e.StackTrace);
 				Console.WriteLine(e.Message);
+				throw;
 			}
 			finally
 			{
