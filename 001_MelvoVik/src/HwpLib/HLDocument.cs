@@ -184,7 +184,11 @@ namespace HwpLib
 						binReader.Close();
 						fileStream.Close();
 					}
-					catch (FileNotFoundException)
+					catch (IOException)
+					{
+						m_lstBinary.Add(binData.ID, null);
+					}
+					catch (UnauthorizedAccessException)
 					{
 						m_lstBinary.Add(binData.ID, null);
 					}
