@@ -202,6 +202,8 @@ namespace HwpLib
 
 					lastColDef = currPara.FindControl("cold")[0] as HLCtrlColumnDefine;
 					m_lstHead.Add(new HLColumn(m_refDocument, lastColDef));
+					nColLoc = 0;
+					nBeforeSegY = 0;
 				}
 				// A column break moves on to the next column. Resetting the Y keeps the first line
 				// from being compared with the previous column's last line.
@@ -265,6 +267,8 @@ namespace HwpLib
 
 					lastColDef = currPara.FindControl("cold")[0] as HLCtrlColumnDefine;
 					m_lstFoot.Add(new HLColumn(m_refDocument, lastColDef));
+					nColLoc = 0;
+					nBeforeSegY = 0;
 				}
 				if ((currPara.DivisionType & HLConstant.PARA_DIVISION_COLUMN) == HLConstant.PARA_DIVISION_COLUMN)
 				{
