@@ -251,6 +251,7 @@ namespace HwpLib
         {
             m_nPageNumber = _page;
             if (m_refSectionDefine == null) return;
+            SetSectionDefine(m_refSectionDefine);
 
             // 스펙 문서의 그림 9-19 참조
             bool bEven = (_page % 2 == 0);
