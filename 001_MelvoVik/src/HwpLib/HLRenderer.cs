@@ -170,7 +170,7 @@ namespace HwpLib
                 case 4: // 배분
                     // Distributes the slack evenly to every drawn character. With lineWidth 100,
                     // totalWidth 70 and 4 characters, each one grows by 10 px.
-                    fill_space = ((lineWidth - totalWidth) / (last_neglect_count - 1));
+                    fill_space = last_neglect_count > 1 ? ((lineWidth - totalWidth) / (last_neglect_count - 1)) : 0;
                     for (int i = 0; i < last_neglect_count; i++)
                         charWidth[i] += fill_space;
                     break;
@@ -220,12 +220,9 @@ namespace HwpLib
                 else
                 {
                     int sign_x = (shadow_pos.X - pos.X) > 0 ? -1 : 1;
-                    int sign_y = (shadow_pos.Y - pos.Y) > 0 ? -1 : 1;
-                    if (sign_x != sign_y)
-                        sign_y = -sign_x;
-                    double slope = (sign_y) * (charShape.ShadowOffsetY / charShape.ShadowOffsetX);
+                    double slope = (charShape.ShadowOffsetY / charShape.ShadowOffsetX);
                     for (double x = shadow_pos.X - pos.X; Math.Abs(x) > 1; x += sign_x)
-                        dc.DrawText(charOutputList[i], Point.Add(pos, new Vector(x - 0.5, (x * slope) - 0.5)));
+                        dc.DrawText(charOutputList[i], Point.Add(pos, new Vector(x - 0.5, (x * slope) + offset_y - 0.5)));
                 }
 
                 // draw char
@@ -278,7 +275,7 @@ namespace HwpLib
                                 Pen fontOutline = new Pen(foreColor, OUTLINE_BOLD[charShape.BorderTypeValue]);
                                 fontOutline.DashStyle = OUTLINE_STYLE[charShape.BorderTypeValue];
 
-                                charGeo.Transform = new ScaleTransform(scaleX, 1);
+                                charGeo.Transform = new ScaleTransform(scaleX, 1, output.X + 0.5d, 0);
                                 dc.DrawGeometry(backColor, fontOutline, charGeo);
                             }
                         }
