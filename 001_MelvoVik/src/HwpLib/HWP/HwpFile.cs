@@ -135,7 +135,7 @@ namespace HwpLib.HWP
 		public HwpFile(string _szFilename)
 		{
 			m_isTemporaryFile = false;
-			m_szTempFilename = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\hwplib.tmp";
+			m_szTempFilename = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\hwplib" + Guid.NewGuid().ToString("N") + ".tmp";
 			
 			try
 			{
@@ -149,17 +149,25 @@ namespace HwpLib.HWP
 				m_isTemporaryFile = true;
 			}
 			
-			CFStream fhStream = m_refSource.RootStorage.GetStream(HWPSTREAM_FILEHEADER);
-			//fileheader: 256 bytes
-			m_refFileHeader = new HwpFileHeader(fhStream.GetData());
-			if (!m_refFileHeader.IsCompatible)
-				throw new HLNotSupportedVersionException();
-			
-			CFStream diStream = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);
-			m_refDocInfo = new HwpDocInfo( GetStreamData(diStream, m_refFileHeader.IsCompressed) );
-			
-			CFStorage btStorage = m_refSource.RootStorage.GetStorage( HWPSTORAGE_BODYTEXT );
-			m_refBodyText = new HwpBodyText(btStorage, m_refFileHeader.IsCompressed);
+			try
+			{
+				CFStream fhStream = m_refSource.RootStorage.GetStream(HWPSTREAM_FILEHEADER);
+				//fileheader: 256 bytes
+				m_refFileHeader = new HwpFileHeader(fhStream.GetData());
+				if (!m_refFileHeader.IsCompatible)
+					throw new HLNotSupportedVersionException();
+				
+				CFStream diStream = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);
+				m_refDocInfo = new HwpDocInfo( GetStreamData(diStream, m_refFileHeader.IsCompressed) );
+				
+				CFStorage btStorage = m_refSource.RootStorage.GetStorage( HWPSTORAGE_BODYTEXT );
+				m_refBodyText = new HwpBodyText(btStorage, m_refFileHeader.IsCompressed);
+			}
+			catch
+			{
+				Close();
+				throw;
+			}
 		}
 	}
 }
