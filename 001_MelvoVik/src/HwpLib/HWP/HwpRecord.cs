@@ -112,7 +112,14 @@ namespace HwpLib.HWP
 			}
 			
 			m_pbData = new byte[m_dwSize];
-			_br.Read(m_pbData, 0, (int)m_dwSize);
+			int read = 0;
+			while (read < (int)m_dwSize)
+			{
+				int n = _br.Read(m_pbData, read, (int)m_dwSize - read);
+				if (n <= 0)
+					throw new EndOfStreamException();
+				read += n;
+			}
 		}
 		
 		/// <summary>
