@@ -83,6 +83,7 @@ namespace HwpLib.HWP
 
         public override void Close()
         {
+            if (m_refStream == null) return;
             // Errors from Finish are ignored so that the output stream and the zlib state are
             // always released.
             try
@@ -129,7 +130,7 @@ namespace HwpLib.HWP
 
         public override bool CanWrite
         {
-            get { return false; }
+            get { return true; }
         }
 
         public override long Length
