@@ -56,16 +56,26 @@ namespace HwpLib
                     RGB = new RGB(br.ReadUInt32());
                     break;
                 case 1://CMYK
+                    CMYK = new CMYK(br.ReadUInt32());
                     break;
                 case 2://SCHEMA
+                    SchemaType = br.ReadInt32();
                     break;
                 case 3://SYSTEM
+                    SystemType = br.ReadInt32();
                     break;
                 case 4://PRESET
+                    PresetType = br.ReadInt32();
                     break;
                 case 5://SCRGB
+                    ScR = br.ReadSingle();
+                    ScG = br.ReadSingle();
+                    ScB = br.ReadSingle();
                     break;
                 case 6://HSL
+                    H = br.ReadSingle();
+                    S = br.ReadSingle();
+                    L = br.ReadSingle();
                     break;
             }
             uint count = br.ReadUInt32();
