@@ -8,7 +8,7 @@ namespace HwpLib
         None = 0,
         Top = 0x01,
         Bottom = 0x02,
-        Left = 0x03,
+        Left = 0x08,
         Right = 0x04,
     }
 
