@@ -70,7 +70,7 @@ namespace HwpLib
                     string dest_text = string.IsNullOrEmpty(dest.PrefixText) ? dest.PostfixText + " 앞" : dest.PrefixText + " 뒤";
                     if (src_text != dest_text)
                     {
-                        return new ResultItem(_parentname + "_위치", "위치", src_text, dest_text, 0);
+                        return new ResultItem(_parentname + "_위치", "위치", src_text, dest_text, score);
                     }
                 }
                 return item;
