@@ -378,7 +378,8 @@ namespace HwpLib
 		//아스키문자를 HTML문자로 변환
 		public static string ChangeSymbolToHtml(string source)
 		{
-			string added = source.Replace("\r\n", "<br/>");
+			string added = source.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+			added = added.Replace("\r\n", "<br/>");
 			added = added.Replace("\t", "→");
 			added = added.Replace("\n", "<br/>");
 			return added;
