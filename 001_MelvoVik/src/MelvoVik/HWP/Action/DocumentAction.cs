@@ -466,9 +466,9 @@ namespace MelvoVik.HWP.Action
                 int eIndex = shape.LastIndex + 4;
                 string prevText = (sIndex >= 0) ? tText.Substring(sIndex, 3) : string.Empty;
                 // eIndex is LastIndex + 4, so the three characters after the span exist exactly
-                // when eIndex is below the length. Example: LastIndex 5 with length 10 takes
+                // when eIndex is at most the length. Example: LastIndex 5 with length 10 takes
                 // indices 6 to 8.
-                string lastText = (eIndex < tText.Length) ? tText.Substring(shape.LastIndex + 1, 3) : string.Empty;
+                string lastText = (eIndex <= tText.Length) ? tText.Substring(shape.LastIndex + 1, 3) : string.Empty;
                 CheckCharShape(prevText, shape.Text, lastText, shape.Source, shape.Target, result);
             }
         }
@@ -615,7 +615,7 @@ namespace MelvoVik.HWP.Action
                     CheckList phResult = new CheckList(paraHeadText);
                     if (srcPara.Numbering != null)
                     {
-                        if (targetPara.Numbering == null) phResult.Add("문단 번호", src.ParaHead, src.ParaHead, "문단 번호를 적용하지 않았습니다.", false);
+                        if (targetPara.Numbering == null) phResult.Add("문단 번호", src.ParaHead, target.ParaHead, "문단 번호를 적용하지 않았습니다.", false);
                         else
                         {
                             Numbering.Stage sStage = srcPara.Numbering[srcPara.Stage];
