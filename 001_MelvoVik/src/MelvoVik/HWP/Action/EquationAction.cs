@@ -100,10 +100,10 @@ namespace MelvoVik.HWP.Action
                 }
             }
 
-            // When both are found but (1) sits after (2) in the paragraph, both get zero and the
-            // content is not compared.
+            // When both are found but (1) comes after (2) in the page's equation list, both get
+            // zero and the content is not compared.
             if (eq1_target != null && eq2_target != null 
-                && eq1_target.PositionOnParagraph > eq2_target.PositionOnParagraph)
+                && eq_list.IndexOf(eq1_target) > eq_list.IndexOf(eq2_target))
             {
                 eq1_score.Add("수식", "(1) {수식} (2) {수식}", "(2) {수식} (1) {수식}", "수식의 순서가 정답과 다릅니다.");
                 eq2_score.Add("수식", "(1) {수식} (2) {수식}", "(2) {수식} (1) {수식}", "수식의 순서가 정답과 다릅니다.");
