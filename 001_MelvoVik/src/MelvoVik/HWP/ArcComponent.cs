@@ -29,7 +29,7 @@ namespace MelvoVik.HWP
 
 		public override string ToString()
 		{
-			return "[사각형]";
+			return "[호]";
 		}
 	}
 }
