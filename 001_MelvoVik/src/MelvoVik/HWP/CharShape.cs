@@ -12,24 +12,23 @@ namespace MelvoVik.HWP
 		#region 상수
 		/// <summary>
 		/// Bit layout of the 32-bit character property word, one mask per field. The properties
-		/// below shift by the amounts they use, and in several cases these are not the masks' own
-		/// offsets.
+		/// below shift each mask by its own offset.
 		/// </summary>
 		private const uint CHARSHAPE_PROPERTY_ITALIC = 1 << 0;
 		private const uint CHARSHAPE_PROPERTY_BOLD = 1 << 1;
 		private const uint CHARSHAPE_PROPERTY_UNDERLINE_TYPE = 0x03 << 2;
 		private const uint CHARSHAPE_PROPERTY_UNDERLINE_SHAPE = 0x0F << 4;
 		private const uint CHARSHAPE_PROPERTY_BORDER_SHAPE = 0x03 << 8;
-		private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x03 << 10;
+		private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x03 << 11;
 		private const uint CHARSHAPE_PROPERTY_EMBOSSING = 1 << 12;
 		private const uint CHARSHAPE_PROPERTY_ENGRAVING = 1 << 13;
 		private const uint CHARSHAPE_PROPERTY_SUP = 1 << 14;
 		private const uint CHARSHAPE_PROPERTY_SUB = 1 << 15;
-		private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x07 << 17;
-		private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x0F << 20;
-		private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 1 << 24;
-		private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x0F << 25;
-		private const uint CHARSHAPE_PROPERTY_KERNING = 1 << 29;
+		private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x07 << 18;
+		private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x0F << 21;
+		private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 1 << 25;
+		private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x0F << 26;
+		private const uint CHARSHAPE_PROPERTY_KERNING = 1 << 30;
 		#endregion
 
 		#region 변수
