@@ -182,7 +182,7 @@ namespace MelvoVik.HWP
                     Comment = new string(reader.ReadChars(szdescription));
                 }
                 IsLikeCharacter = (prop & 0x00000001) == 0x00000001;
-                IsAffectLineSpacing = ((prop & 0x00000003) == 0x00000003);
+                IsAffectLineSpacing = ((prop & 0x00000004) == 0x00000004);
                 VerticalRelativeTo = Constants.OBJECT_VERTICAL_RELATIVE_TO[(prop >> 3) & 0x0003];
                 VerticalPosition = Constants.OBJECT_VERTICAL_POSITION[(prop >> 5) & 0x0007];
                 HorizontalRelativeTo = Constants.OBJECT_HORIZONTAL_RELATIVE_TO[(prop >> 8) & 0x0003];
