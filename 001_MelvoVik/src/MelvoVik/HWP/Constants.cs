@@ -535,6 +535,8 @@ namespace MelvoVik.HWP
         return LANGUAGE_ENGLISH;
       else if (_char >= 0x3400 && _char <= 0x4DBF)
         return LANGUAGE_CHINESE;
+      else if (_char >= 0x4E00 && _char <= 0x9FFF)
+        return LANGUAGE_CHINESE;
       else if (_char >= 0xF900 && _char <= 0xfaff)
         return LANGUAGE_CHINESE;
       else if (_char >= 0x3040 && _char <= 0x312f)
@@ -617,7 +619,7 @@ namespace MelvoVik.HWP
       {
         case 0x01: Value = Value.Substring(1); break;
         case 0x02: Value = Value.Substring(0, Value.Length - 1); break;
-        case 0x03: Value = Value.Substring(1, Value.Length - 2); break;
+        case 0x03: Value = (Value.Length > 1) ? Value.Substring(1, Value.Length - 2) : string.Empty; break;
       }
 
       Not = _not;
@@ -634,7 +636,7 @@ namespace MelvoVik.HWP
       {
         case 0x01: cur = _value.EndsWith(Value, StringComparison.CurrentCultureIgnoreCase); break;
         case 0x02: cur = _value.StartsWith(Value, StringComparison.CurrentCultureIgnoreCase); break;
-        case 0x03: cur = _value.Contains(Value); break;
+        case 0x03: cur = _value.IndexOf(Value, StringComparison.CurrentCultureIgnoreCase) >= 0; break;
         default: cur = _value.Equals(Value, StringComparison.CurrentCultureIgnoreCase); break;
       }
 
