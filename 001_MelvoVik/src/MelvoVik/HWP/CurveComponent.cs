@@ -40,7 +40,7 @@ namespace MelvoVik.HWP
 
 		public override string ToString()
 		{
-			return "[사각형]";
+			return "[곡선]";
 		}
 	}
 }
