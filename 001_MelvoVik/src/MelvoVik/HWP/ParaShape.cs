@@ -115,7 +115,7 @@ namespace MelvoVik.HWP
 			{"IsGridUsed", "편집 용지에 줄 격자 사용"},
 			{"EnglishLineFeed", "영어 단위 줄 나눔 기준"},
 			{"KoreanLineFeed", "한글 단위 줄 나눔 기준"},
-			{"MinimumLineFeedSpacing", "번호"},
+			{"MinimumLineFeedSpacing", "최소 공백"},
 			{"HeadType", "문단 종류"},
 			{"Stage", "수준"},
 			{"IsLonelyLineProtected", "외톨이줄 보호"},
@@ -171,7 +171,7 @@ namespace MelvoVik.HWP
 			if(indent == 0)
 				IndentOutdent = "보통";
 			else
-				IndentOutdent = string.Format("{0} {1}", indent > 0 ? "들여쓰기" : "내어쓰기", Constants.PointTopt(Math.Abs(indent), 1));
+				IndentOutdent = string.Format("{0} {1}", indent > 0 ? "들여쓰기" : "내어쓰기", Constants.PointTopt(Math.Abs(indent) / 2, 1));
 			// 문단 위 간격
 			TopSpacing									= Constants.PointTopt(br.ReadInt32() / 2, 1);
 			// 문단 아래 간격
