@@ -256,7 +256,7 @@ namespace MelvoVik.HWP
             ProcessControlData();
 
             // 이 아래에 속한 하위 레코드가 없으면 리턴
-            if (_record.Count == 0)
+            if (record.Count == 0)
                 return;
 
             // 하이퍼링크 추가
@@ -267,7 +267,7 @@ namespace MelvoVik.HWP
             }
 
             // 글 상자에 대한 추가 처리
-            if (record.GetChild(0).ID == TagID.HWPTAG_LIST_HEADER)
+            if (record.Count > 0 && record.GetChild(0).ID == TagID.HWPTAG_LIST_HEADER)
             {
                 TextBox = new ListHeader(_doc, _version, record.Pop(),
                     ListHeader.ContainerType.TextBox);
