@@ -139,19 +139,19 @@ namespace MelvoVik.HWP
                 // the values read from the record.
                 if (data != null) {
                     try {
-                        using (var imgstm = new MemoryStream(data)) {
-                            // A decoding failure is logged and swallowed. ImageSource then stays
-                            // null and the crop values are left unadjusted.
-                            ImageSource = System.Drawing.Image.FromStream(imgstm);
-                            int cropWidth = Constants.PixelToPoint(ImageSource.Size.Width),
-                                cropHeight = Constants.PixelToPoint(ImageSource.Size.Height);
-                            // The stored right and bottom crops become the image size in points
-                            // minus the stored value, clamped to 0..size. For a width of 1000, a
-                            // stored 200 gives 800, a stored 1200 gives 0, and a stored -50 gives
-                            // 1000.
-                            CropRight = Math.Min(Math.Max(cropWidth - CropRight, 0), cropWidth);
-                            CropBottom = Math.Min(Math.Max(cropHeight - CropBottom, 0), cropHeight);
-                        }
+                        // The stream stays open for the lifetime of the image.
+                        var imgstm = new MemoryStream(data);
+                        // A decoding failure is logged and swallowed. ImageSource then stays
+                        // null and the crop values are left unadjusted.
+                        ImageSource = System.Drawing.Image.FromStream(imgstm);
+                        int cropWidth = Constants.PixelToPoint(ImageSource.Size.Width),
+                            cropHeight = Constants.PixelToPoint(ImageSource.Size.Height);
+                        // The stored right and bottom crops become the image size in points
+                        // minus the stored value, clamped to 0..size. For a width of 1000, a
+                        // stored 200 gives 800, a stored 1200 gives 0, and a stored -50 gives
+                        // 1000.
+                        CropRight = Math.Min(Math.Max(cropWidth - CropRight, 0), cropWidth);
+                        CropBottom = Math.Min(Math.Max(cropHeight - CropBottom, 0), cropHeight);
                     }
                     catch (Exception ex) {
                         HLLog.Log(ex.Message);
@@ -369,7 +369,7 @@ namespace MelvoVik.HWP
         }
 
         public override string ToString() {
-            return "[사각형]";
+            return "[직선]";
         }
     }
 
@@ -408,7 +408,7 @@ namespace MelvoVik.HWP
 
 
         public override string ToString() {
-            return "[사각형]";
+            return "[타원]";
         }
     }
 
@@ -443,7 +443,7 @@ namespace MelvoVik.HWP
 
 
         public override string ToString() {
-            return "[사각형]";
+            return "[다각형]";
         }
     }
 }
