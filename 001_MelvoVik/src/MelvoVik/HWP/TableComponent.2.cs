@@ -185,7 +185,7 @@ namespace MelvoVik.HWP
 					string rowSpan = list.RowSpan > 1 ? string.Format(" rowspan=\"{0}\"", list.RowSpan) : string.Empty;
 					string colSpan = list.ColumnSpan > 1 ? string.Format(" colspan=\"{0}\"", list.ColumnSpan) : string.Empty;
 
-					sb.Append(string.Format("<td{0}{1}{2}>{3}</td>", alginStr, rowSpan, colSpan, list.Text));
+					sb.Append(string.Format("<td{0}{1}{2}>{3}</td>", alginStr, rowSpan, colSpan, System.Net.WebUtility.HtmlEncode(list.Text)));
 				}
 				sb.Append("</tr>");
 			}
