@@ -116,6 +116,8 @@ namespace MelvoVik.HWP
         // 스트림을 닫는다.
         public override void Close()
         {
+            if (m_refStream == null)
+                return;
             try {
                 try {
                     // Errors while flushing the rest of the data are swallowed, so the output
@@ -161,7 +163,7 @@ namespace MelvoVik.HWP
 
         public override bool CanWrite
         {
-            get { return false; }
+            get { return true; }
         }
 
         public override long Length
