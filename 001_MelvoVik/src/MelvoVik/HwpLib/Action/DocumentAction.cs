@@ -803,7 +803,7 @@ namespace MelvoVik.HwpLib.Action
 				int with_prev = ic.StartIndex - 3;
 				int with_next = ic.LastIndex + 4;
 				string prev = with_prev >= 0 ? ttext.Substring(with_prev, 3) : string.Empty;
-				string next = with_next < ttext.Length ? ttext.Substring(ic.LastIndex + 1, 3) : string.Empty;
+				string next = with_next <= ttext.Length ? ttext.Substring(ic.LastIndex + 1, 3) : string.Empty;
 				CheckCharShape(prev, ic.Text, next, ic.Source, ic.Target, result);
 			}
 		}
@@ -1006,7 +1006,7 @@ namespace MelvoVik.HwpLib.Action
 					{
 						if (tpa.Numbering == null)
 						{
-							head.Add("문단 번호", p.ParaHead, p.ParaHead, "문단 번호를 적용하지 않았습니다.", false);
+							head.Add("문단 번호", p.ParaHead, tgt.ParaHead, "문단 번호를 적용하지 않았습니다.", false);
 						}
 						else
 						{
