@@ -88,9 +88,9 @@ namespace MelvoVik.HwpLib.Action
 
             if (target_eq1 != null && target_eq2 != null)
             {
-                // A larger OffsetInParagraph for (1) than for (2) means reversed order; both parts
+                // (1) coming after (2) in the page's equation list means reversed order; both parts
                 // get one entry and score 0, and the method returns without comparing scripts.
-                if (target_eq1.OffsetInParagraph > target_eq2.OffsetInParagraph)
+                if (list.IndexOf(target_eq1) > list.IndexOf(target_eq2))
                 {
                     var errTxt = "수식의 순서가 정답과 다릅니다.";
                     EQ1CHECKLIST.Add("수식", "(1) {수식} (2) {수식}", "(2) {수식} (1) {수식}", errTxt, false);
