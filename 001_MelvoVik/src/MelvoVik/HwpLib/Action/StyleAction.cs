@@ -178,13 +178,11 @@ namespace MelvoVik.HwpLib.Action
             //문단1
             CharShape srcCharShape1 = srcPara1.Style.CharShape;
             CharShape targetCharShape1 = targetPara1.Style.CharShape;
-            // Each document picks its face slot from its own paragraph's GetMajorLanguage result.
-            // So when the two paragraphs differ in major language, the model face and the user
-            // face can come from different slots.
+            // Both documents use the face slot picked by the model paragraph's GetMajorLanguage
+            // result, so the model face and the user face always come from the same slot.
             int srcLang1 = srcPara1.GetMajorLanguage();
-            int targetLang1 = targetPara1.GetMajorLanguage();
             CharShape.Face srcCharFace1 = srcCharShape1.Faces[srcLang1];
-            CharShape.Face targetCharFace1 = targetCharShape1.Faces[targetLang1];
+            CharShape.Face targetCharFace1 = targetCharShape1.Faces[srcLang1];
 
             // An entry is recorded when CheckCharFace returns true; the face names are shown
             // through their Face property.
@@ -199,9 +197,8 @@ namespace MelvoVik.HwpLib.Action
             CharShape srcCharShape2 = srcPara2.Style.CharShape;
             CharShape targetCharShape2 = targetPara2.Style.CharShape;
             int srcLang2 = srcPara2.GetMajorLanguage();
-            int targetLang2 = targetPara2.GetMajorLanguage();
             CharShape.Face srcCharFace2 = srcCharShape2.Faces[srcLang2];
-            CharShape.Face targetCharFace2 = targetCharShape2.Faces[targetLang2];
+            CharShape.Face targetCharFace2 = targetCharShape2.Faces[srcLang2];
 
             if (CommonAction.CheckCharFace(srcCharFace2.Name, targetCharFace2.Name)) result.Add("문단2 글꼴", srcCharFace2.Name.Face, targetCharFace2.Name.Face, "정답과 다릅니다.", false);
             if (srcCharShape2.FaceSize != targetCharShape2.FaceSize) result.Add("문단2 글꼴 크기", srcCharShape2.FaceSize, targetCharShape2.FaceSize, "정답과 다릅니다.", false);
