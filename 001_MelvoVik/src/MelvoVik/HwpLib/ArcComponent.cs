@@ -22,6 +22,6 @@ namespace MelvoVik.HwpLib
             Type = "호";
         }
 
-        public override string ToString() { return "[사각형]"; }
+        public override string ToString() { return "[호]"; }
     }
 }
