@@ -101,7 +101,7 @@ namespace MelvoVik.HwpLib
         /// <summary>
         /// 속성 비트마스크: 그림자 종류.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x00000C00u;
+        private const uint CHARSHAPE_PROPERTY_SHADOW_TYPE = 0x00001800u;
 
         /// <summary>
         /// 속성 비트마스크: 양각.
@@ -126,27 +126,27 @@ namespace MelvoVik.HwpLib
         /// <summary>
         /// 속성 비트마스크: 외곽선 종류.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x000E0000u;
+        private const uint CHARSHAPE_PROPERTY_STROKE_TYPE = 0x001C0000u;
 
         /// <summary>
         /// 속성 비트마스크: 강조점 종류.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x00F00000u;
+        private const uint CHARSHAPE_PROPERTY_EMPHASIS = 0x01E00000u;
 
         /// <summary>
         /// 속성 비트마스크: 글꼴에 어울리는 빈칸.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 0x01000000u;
+        private const uint CHARSHAPE_PROPERTY_SPACE_FITIN_FACE = 0x02000000u;
 
         /// <summary>
         /// 속성 비트마스크: 테두리선 굵기.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x1E000000u;
+        private const uint CHARSHAPE_PROPERTY_STROKE_SHAPE = 0x3C000000u;
 
         /// <summary>
         /// 속성 비트마스크: 커닝.
         /// </summary>
-        private const uint CHARSHAPE_PROPERTY_KERNING = 0x20000000u;
+        private const uint CHARSHAPE_PROPERTY_KERNING = 0x40000000u;
         #endregion
 
         #region 필드
