@@ -124,9 +124,8 @@ namespace MelvoVik.HwpLib
             // height base, 20 protect, 21-23 text float, 24-25 text position, 26-27 numbering.
             // Example: 0x00200001 sets IsLikeCharacter and picks OBJECT_TEXT_FLOAT[1].
             this.IsLikeCharacter = ((property & 1) == 1);
-            // True only when bits 0 and 1 are both set, so it is never true without
-            // IsLikeCharacter.
-            this.IsAffectLineSpacing = ((property & 3) == 3);
+            // Read from bit 2, independent of IsLikeCharacter.
+            this.IsAffectLineSpacing = (((property >> 2) & 1) == 1);
             this.VerticalRelativeTo = Constants.OBJECT_VERTICAL_RELATIVE_TO[(int)((property >> 3) & 3)];
             this.VerticalPosition = Constants.OBJECT_VERTICAL_POSITION[(int)((property >> 5) & 7)];    /* Unknown이 없으니 주의! */
             this.HorizontalRelativeTo = Constants.OBJECT_HORIZONTAL_RELATIVE_TO[(int)((property >> 8) & 3)];
