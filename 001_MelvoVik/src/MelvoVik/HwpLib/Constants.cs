@@ -187,7 +187,7 @@ namespace MelvoVik.HwpLib
         public static string[][] NUMBERING_ROMAN_UCASE =
         {
             new string[] {"", "I", "II", "III", "IV", "V", "VI", "VII", "VIII", "IX"},
-            new string[] {"", "X", "XX", "XXX", "IL", "L", "LX", "LXX", "LXXX", "LC"},
+            new string[] {"", "X", "XX", "XXX", "XL", "L", "LX", "LXX", "LXXX", "XC"},
             new string[] {"", "C", "CC", "CCC", "CD", "D", "DC", "DCC", "DCCC", "CM"}
         };
 
@@ -198,7 +198,7 @@ namespace MelvoVik.HwpLib
         public static string[][] NUMBERING_ROMAN_LCASE =
         {
             new string[] {"", "i", "ii", "iii", "iv", "v", "vi", "vii", "viii", "ix"},
-            new string[] {"", "x", "xx", "xxx", "il", "l", "lx", "lxx", "lxxx", "lc"},
+            new string[] {"", "x", "xx", "xxx", "xl", "l", "lx", "lxx", "lxxx", "xc"},
             new string[] {"", "c", "cc", "ccc", "cd", "d", "dc", "dcc", "dccc", "cm"}
         };
 
@@ -588,6 +588,7 @@ namespace MelvoVik.HwpLib
             if (_char >= 0x1E00 && _char <= 0x1EFF) return LANGUAGE_ENGLISH;
 
             if (_char >= 0x3400 && _char <= 0x4DBF) return LANGUAGE_CHINESE;
+            if (_char >= 0x4E00 && _char <= 0x9FFF) return LANGUAGE_CHINESE;
             if (_char >= 0xF900 && _char <= 0xFAFF) return LANGUAGE_CHINESE;
 
             if (_char >= 0x3040 && _char <= 0x312F) return LANGUAGE_JAPANESE;
