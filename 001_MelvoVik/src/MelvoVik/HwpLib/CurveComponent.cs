@@ -32,6 +32,6 @@ namespace MelvoVik.HwpLib
             for (var i = 0; i < numberOfXY - 1; i++) drawSegmentType[i] = br.ReadByte();
         }
 
-        public override string ToString() { return "[사각형]"; }
+        public override string ToString() { return "[곡선]"; }
     }
 }
