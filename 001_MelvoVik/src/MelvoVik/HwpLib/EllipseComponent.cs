@@ -37,6 +37,6 @@ namespace MelvoVik.HwpLib
             int end1_x = br.ReadInt32();
             int end1_y = br.ReadInt32();
         }
-        public override string ToString() { return "[사각형]"; }
+        public override string ToString() { return "[타원]"; }
     }
 }
