@@ -43,7 +43,7 @@ namespace MelvoVik.HwpLib
 			{
 				case 1:		this.Value = this.Value.Substring(1);					break;
 				case 2:		this.Value = this.Value.Substring(0, this.Value.Length - 1);	break;
-				case 3:		this.Value = this.Value.Substring(1, this.Value.Length - 2);	break;
+				case 3:		this.Value = this.Value.Length > 1 ? this.Value.Substring(1, this.Value.Length - 2) : string.Empty;	break;
 			}
 
 			this.Not = _not;
@@ -62,7 +62,7 @@ namespace MelvoVik.HwpLib
 			{
 				case 1:			satisfy = _value.EndsWith(this.Value, StringComparison.CurrentCultureIgnoreCase);		break;
 				case 2:			satisfy = _value.StartsWith(this.Value, StringComparison.CurrentCultureIgnoreCase);		break;
-				case 3:			satisfy = _value.Contains(this.Value);													break;
+				case 3:			satisfy = _value.IndexOf(this.Value, StringComparison.CurrentCultureIgnoreCase) >= 0;	break;
 				default:		satisfy = _value.Equals(this.Value, StringComparison.CurrentCultureIgnoreCase);			break; 				
 			}
 
