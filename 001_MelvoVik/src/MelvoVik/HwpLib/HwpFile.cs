@@ -77,10 +77,27 @@ namespace MelvoVik.HwpLib
 			{
 				m_isTemporaryFile = true;
 				m_szTempFilename = Path.GetTempFileName();
-				File.Copy(_szFilename, m_szTempFilename, true);
-				m_refSource = new CompoundFile(m_szTempFilename);
+				try
+				{
+					File.Copy(_szFilename, m_szTempFilename, true);
+					m_refSource = new CompoundFile(m_szTempFilename);
+				}
+				catch
+				{
+					File.Delete(m_szTempFilename);
+					m_isTemporaryFile = false;
+					throw;
+				}
 			}
-			Read();
+			try
+			{
+				Read();
+			}
+			catch
+			{
+				Close();
+				throw;
+			}
 		}
 
 		void Read()
