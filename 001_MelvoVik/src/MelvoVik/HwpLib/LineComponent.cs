@@ -29,6 +29,6 @@ namespace MelvoVik.HwpLib
             ushort counterClockwise = br.ReadUInt16();
         }
 
-        public override string ToString() { return "[사각형]"; }
+        public override string ToString() { return "[직선]"; }
     }
 }
