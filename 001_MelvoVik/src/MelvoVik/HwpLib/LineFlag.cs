@@ -23,7 +23,7 @@ namespace MelvoVik.HwpLib
         /// <summary>
         /// 박스의 바깥 왼쪽에 있는 선입니다.
         /// </summary>
-        Left = 0x03,
+        Left = 0x08,
         /// <summary>
         /// 박스의 바깥 오른쪽에 있는 선입니다.
         /// </summary>
