@@ -94,7 +94,7 @@ namespace MelvoVik.HwpLib
             {
                 try
                 {
-                    using var bin = new MemoryStream(imageData);
+                    var bin = new MemoryStream(imageData);
                     this.ImageSource = System.Drawing.Image.FromStream(bin);
 
                     var fullWidth = Constants.PixelToPoint(ImageSource.Size.Width);
