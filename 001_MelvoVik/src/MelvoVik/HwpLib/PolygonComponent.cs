@@ -28,6 +28,6 @@ namespace MelvoVik.HwpLib
             for (var i = 0; i < numberOfXY; i++) y[i] = br.ReadInt32();
         }
 
-        public override string ToString() { return "[사각형]"; }
+        public override string ToString() { return "[다각형]"; }
     }
 }
