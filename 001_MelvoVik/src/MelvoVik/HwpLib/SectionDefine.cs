@@ -136,7 +136,7 @@ namespace MelvoVik.HwpLib {
                 IsSquardPage = (propertey1 & 0x400000) == 0x400000;
                 
                 //쪽 설정 정보
-                ColumnSpace = PointTopt(reader.ReadUInt16(), 2);
+                ColumnSpace = PointTomm(reader.ReadUInt16(), 2);
                 VerticalLineAlignment = reader.ReadUInt16();
                 HorizontalLineAlignment = reader.ReadUInt16();
                 DefaultTabSize = reader.ReadUInt32();
