@@ -166,7 +166,7 @@ namespace MelvoVik.HwpLib
 
             ProcessControlData(context);
 
-            if (_record.Count != 0)
+            if (record.Count != 0)
             {
                 if (record.GetChild(0).ID == TagID.HWPTAG_CTRL_DATA)
                 {
@@ -174,7 +174,7 @@ namespace MelvoVik.HwpLib
                     ProcessHyperlink(context, param.ParameterSet);
                 }
 
-                if (record.GetChild(0).ID == TagID.HWPTAG_LIST_HEADER) //not _record.Childen[1]
+                if (record.Count != 0 && record.GetChild(0).ID == TagID.HWPTAG_LIST_HEADER) //not _record.Childen[1]
                 {
                     TextBox = new ListHeader(context, record.Pop(), ListHeader.ContainerType.TextBox);
                     for (int i = 0; i < TextBox.ParagraphCount; i++)
