@@ -68,6 +68,7 @@ namespace MelvoVik.HwpLib
 		}
 
 		public override void Close () {
+			if(m_refStream == null) return;
 			try{
                   try{
                    Finish();
@@ -103,7 +104,7 @@ namespace MelvoVik.HwpLib
 			get { return false; }
 		}
 		public override bool CanWrite {
-			get { return false; }
+			get { return true; }
 		}
 		public override long Length {
 			get { return 0; }
