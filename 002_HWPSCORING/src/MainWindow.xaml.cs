@@ -147,17 +147,20 @@ namespace HWPSCORING
                 MessageBox.Show(this, "비교 파일을 다운로드하지 못 했습니다. 다시 실행해보거나, 혹은 방화벽 설정을 확인해주세요.",
                                                 Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 this.Close();
+                return;
             }
             catch (InvalidDataException)
             {
                 MessageBox.Show(this, "비교 파일 다운로드에 실패했습니다. 정품 인증을 받은 사용자인지 확인해보거나, 혹은 방화벽 설정을 확인해주세요.",
                                                 Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 this.Close();
+                return;
             }
             catch (Exception e)
             {
                 MessageBox.Show(this, e.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 this.Close();
+                return;
             }
 
             this.LoadUpdateFiles();
@@ -489,9 +492,9 @@ namespace HWPSCORING
                 }
 
                 this.lblFilename.Content = "채점한 파일 : " + doc.Filename;
-                // When no deduction remains, the browser keeps whatever RegisterResult or the
-                // previous scoring put there.
-                if (score < 100)
+                // When the result is empty, the browser keeps the message that RegisterResult
+                // put there.
+                if (m_refRootResult.Count != 0)
                 {
 					this.ShowResultHtml(m_refRootResult);
 				}
@@ -526,8 +529,11 @@ namespace HWPSCORING
 
         private void UplaodCompleted(Object sender, UploadFileCompletedEventArgs args)
         {
-            // Only cancellation is reported as a failure here.
-            this.stateComment.Dispatcher.Invoke(new UpdateStateCallback(this.UpdateState), args.Cancelled ? "데이터 전송 실패" : "데이터 전송 완료");
+            // Cancellation and transfer errors are reported as failures, and the pending files are kept.
+            bool failed = args.Cancelled || args.Error != null;
+            this.stateComment.Dispatcher.Invoke(new UpdateStateCallback(this.UpdateState), failed ? "데이터 전송 실패" : "데이터 전송 완료");
+            if (failed)
+                return;
 
             // __삭제__
             foreach (string msg in Directory.EnumerateFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "__삭제__*"))
@@ -549,14 +555,12 @@ namespace HWPSCORING
             if (m_refRootResult == null)
                 return;
 
-            FileStream stream = new FileStream(_szFilename, FileMode.Create, FileAccess.Write);
-            StreamWriter writer = new StreamWriter(stream);
-
-            // The .txt file receives the same HTML markup that is shown in the browser.
-            writer.Write(ScoreHtmlView.MakeDocument(m_refRootResult.Children));
-            writer.Close();
-
-            stream.Close();
+            using (FileStream stream = new FileStream(_szFilename, FileMode.Create, FileAccess.Write))
+            using (StreamWriter writer = new StreamWriter(stream))
+            {
+                // The .txt file receives the same HTML markup that is shown in the browser.
+                writer.Write(ScoreHtmlView.MakeDocument(m_refRootResult.Children));
+            }
         }
 
         private void UpdateSource(object sender, RoutedEventArgs e)
@@ -699,7 +703,7 @@ namespace HWPSCORING
             int score = 100;
 
             this.stackPanel.Children.Clear();
-            // An empty result means the document matched its source. Since the score stays at 100,
+            // An empty result means the document matched its source. Since the result is empty,
             // the caller skips ShowResultHtml, so the completion message is set here.
             if (_result.Count == 0)
             {
@@ -768,7 +772,7 @@ namespace HWPSCORING
 
                 // AbsolutePath is percent-encoded, e.g. "%20" for a space, so it is decoded before
                 // being used as a file path.
-                string szPath = System.Web.HttpUtility.UrlDecode(e.Url.AbsolutePath);
+                string szPath = Uri.UnescapeDataString(e.Url.AbsolutePath);
 
                 // All other navigation is cancelled so the report stays in place. A .hwp file
                 // dropped onto the browser arrives here as a navigation and is scored.
