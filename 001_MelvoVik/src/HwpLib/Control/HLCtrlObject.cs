@@ -48,10 +48,7 @@ namespace HwpLib.Control
         /// 21-23 text float, 24-25 text position, 26-27 numbering.
         /// </summary>
         public bool IsLikeCharacter { get { return ( m_dwCommonProperty & 0x00000001 ) == 0x00000001; } }
-        /// <summary>
-        /// Both bits 0 and 1 must be set, so this is true only when IsLikeCharacter is also true.
-        /// </summary>
-        public bool IsAffectLineSpacing { get { return ( m_dwCommonProperty & 0x00000003 ) == 0x00000003; } }
+        public bool IsAffectLineSpacing { get { return ( ( m_dwCommonProperty >> 2 ) & 1 ) == 1; } }
         public string VerticalRelativeTo { get { return HLConstant.OBJECT_VERTICAL_RELATIVE_TO[( m_dwCommonProperty >> 3 ) & 3]; } }
         public string VerticalPosition { get { return HLConstant.OBJECT_VERTICAL_POSITION[( m_dwCommonProperty >> 5 ) & 7]; } }
         public string HorizontalRelativeTo { get { return HLConstant.OBJECT_HORIZONTAL_RELATIVE_TO[( m_dwCommonProperty >> 8 ) & 3]; } }
