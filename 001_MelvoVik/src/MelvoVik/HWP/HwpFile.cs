@@ -180,9 +180,7 @@ namespace MelvoVik.HWP
         public HwpFile(string _szFilename)
         {
             m_isTemporaryFile = false;
-            // A single fixed temporary path is used, so two files opened this way at once
-            // overwrite each other's copy.
-            m_szTempFilename = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\hwplib.tmp";
+            m_szTempFilename = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\hwplib" + Guid.NewGuid().ToString("N") + ".tmp";
 
             try
             {
@@ -196,19 +194,27 @@ namespace MelvoVik.HWP
                 m_isTemporaryFile = true;
             }
 
-            // FileHeader
-            CFStream fileheader = m_refSource.RootStorage.GetStream(HWPSTREAM_FILEHEADER);
-            Header = new HwpFileHeader(fileheader.GetData());
-            if (!Header.IsCompatible)
-                throw new HWPUnavailableVersionException(new System.Version(Header.Version));
+            try
+            {
+                // FileHeader
+                CFStream fileheader = m_refSource.RootStorage.GetStream(HWPSTREAM_FILEHEADER);
+                Header = new HwpFileHeader(fileheader.GetData());
+                if (!Header.IsCompatible)
+                    throw new HWPUnavailableVersionException(new System.Version(Header.Version));
 
-            // DocInfo
-            CFStream docInfo = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);
-            DocInfo = new HwpDocInfo(GetStreamData(docInfo, Header.IsCompressed));
+                // DocInfo
+                CFStream docInfo = m_refSource.RootStorage.GetStream(HWPSTREAM_DOCINFO);
+                DocInfo = new HwpDocInfo(GetStreamData(docInfo, Header.IsCompressed));
 
-            // Body Text
-            CFStorage bodyText = m_refSource.RootStorage.GetStorage(HWPSTORAGE_BODYTEXT);
-            BodyText = new HwpBodyText(bodyText, Header.IsCompressed);
+                // Body Text
+                CFStorage bodyText = m_refSource.RootStorage.GetStorage(HWPSTORAGE_BODYTEXT);
+                BodyText = new HwpBodyText(bodyText, Header.IsCompressed);
+            }
+            catch
+            {
+                Close();
+                throw;
+            }
         }
     }
 }
