@@ -187,31 +187,29 @@ namespace MelvoVik.HWP.Action
             CharShape srcInfo = srcPara1.Style.CharShape;
             CharShape targetInfo = targetPara1.Style.CharShape;
             Int32 srcLang = srcPara1.GetMajorLanguage();
-            Int32 targetLang = targetPara1.GetMajorLanguage();
-            // Each side is indexed by its own major language, so a paragraph in another script is
-            // compared by the face of that script.
-            if ( CommonAction.CheckCharFace(srcInfo[srcLang].Face, targetInfo[targetLang].Face) )
-                checkResult.Add("문단1 글꼴", srcInfo[srcLang].Face, targetInfo[targetLang].Face, "정답과 다릅니다.", false);
+            // Both sides are indexed by the model paragraph's major language, so the two faces
+            // always come from the same slot.
+            if ( CommonAction.CheckCharFace(srcInfo[srcLang].Face, targetInfo[srcLang].Face) )
+                checkResult.Add("문단1 글꼴", srcInfo[srcLang].Face, targetInfo[srcLang].Face, "정답과 다릅니다.", false);
             if ( srcInfo.FaceSize != targetInfo.FaceSize )
                 checkResult.Add("문단1 글꼴 크기", srcInfo.FaceSize, targetInfo.FaceSize, "정답과 다릅니다.", false);
-            if (srcInfo.FaceWidth[srcLang] != targetInfo.FaceWidth[targetLang])
-                checkResult.Add("문단1 장평", srcInfo.FaceWidth[srcLang], targetInfo.FaceWidth[targetLang], "정답과 다릅니다.", false);
-            if (srcInfo.FaceSBL[srcLang] != targetInfo.FaceSBL[targetLang])
-                checkResult.Add("문단1 자간", srcInfo.FaceSBL[srcLang], targetInfo.FaceSBL[targetLang], "정답과 다릅니다.", false);
+            if (srcInfo.FaceWidth[srcLang] != targetInfo.FaceWidth[srcLang])
+                checkResult.Add("문단1 장평", srcInfo.FaceWidth[srcLang], targetInfo.FaceWidth[srcLang], "정답과 다릅니다.", false);
+            if (srcInfo.FaceSBL[srcLang] != targetInfo.FaceSBL[srcLang])
+                checkResult.Add("문단1 자간", srcInfo.FaceSBL[srcLang], targetInfo.FaceSBL[srcLang], "정답과 다릅니다.", false);
 
             // 문단 2
             CharShape srcInfo2 = srcPara2.Style.CharShape;
             CharShape targetInfo2 = targetPara2.Style.CharShape;
             Int32 srcLang2 = srcPara2.GetMajorLanguage();
-            Int32 targetLang2 = targetPara2.GetMajorLanguage();
-            if (CommonAction.CheckCharFace(srcInfo2[srcLang2].Face, targetInfo2[targetLang2].Face))
-                checkResult.Add("문단2 글꼴", srcInfo2[srcLang2].Face, targetInfo2[targetLang2].Face, "정답과 다릅니다.", false);
+            if (CommonAction.CheckCharFace(srcInfo2[srcLang2].Face, targetInfo2[srcLang2].Face))
+                checkResult.Add("문단2 글꼴", srcInfo2[srcLang2].Face, targetInfo2[srcLang2].Face, "정답과 다릅니다.", false);
             if (srcInfo2.FaceSize != targetInfo2.FaceSize)
                 checkResult.Add("문단2 글꼴 크기", srcInfo2.FaceSize, targetInfo2.FaceSize, "정답과 다릅니다.", false);
-            if (srcInfo2.FaceWidth[srcLang2] != targetInfo2.FaceWidth[targetLang2])
-                checkResult.Add("문단2 장평", srcInfo2.FaceWidth[srcLang2], targetInfo2.FaceWidth[targetLang2], "정답과 다릅니다.", false);
-            if (srcInfo2.FaceSBL[srcLang2] != targetInfo2.FaceSBL[targetLang2])
-                checkResult.Add("문단2 자간", srcInfo2.FaceSBL[srcLang2], targetInfo2.FaceSBL[targetLang2], "정답과 다릅니다.", false);
+            if (srcInfo2.FaceWidth[srcLang2] != targetInfo2.FaceWidth[srcLang2])
+                checkResult.Add("문단2 장평", srcInfo2.FaceWidth[srcLang2], targetInfo2.FaceWidth[srcLang2], "정답과 다릅니다.", false);
+            if (srcInfo2.FaceSBL[srcLang2] != targetInfo2.FaceSBL[srcLang2])
+                checkResult.Add("문단2 자간", srcInfo2.FaceSBL[srcLang2], targetInfo2.FaceSBL[srcLang2], "정답과 다릅니다.", false);
 
             // 점수 설정
             checkResult.Score = checkResult.HasResult ? 0 : checkResult.MaxScore;
