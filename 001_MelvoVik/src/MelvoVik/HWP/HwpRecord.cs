@@ -130,8 +130,8 @@ namespace MelvoVik.HWP
             // that cannot seek skip this check.
             if (stream.CanSeek && m_dwSize > stream.Length - stream.Position)
                 throw new EndOfStreamException();
-            m_pbData = new byte[m_dwSize];
-            _br.Read(m_pbData, 0, (int)m_dwSize);
+            m_pbData = _br.ReadBytes((int)m_dwSize);
+            if (m_pbData.Length < m_dwSize) throw new EndOfStreamException();
         }
 
         public override string ToString()

@@ -160,8 +160,9 @@ namespace MelvoVik.HwpLib
 			if (br.BaseStream.CanSeek && size > br.BaseStream.Length - br.BaseStream.Position)
 				throw new EndOfStreamException();
 
-			byte[] data = new byte[size];
-			br.Read(data, 0, (int)size);
+			byte[] data = br.ReadBytes((int)size);
+			if (data.Length < size)
+				throw new EndOfStreamException();
 
 			return new HwpRecord
 			{
