@@ -136,6 +136,29 @@ namespace Tests
             Assert.Equal(new[] { 20, 0 }, result.Children.Select(c => c.Score));
         }
 
+        /// <summary>Question 3 with each equation in a paragraph of its own, after its label.</summary>
+        private static HwpWriter Question3InTwoParagraphs(string label1, string script1, string label2, string script2)
+        {
+            HwpWriter w = Document();
+            w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
+                .Paragraph(0, 0, 0, 4, "3")
+                .Paragraph(0, 0, 0, 0, label1 + HwpWriter.Control(11, "eqed"))
+                .Object(1, "eqed", 3000, 1000).Add(HwpWriter.Tag.EQEDIT, 2, Data(0u, script1, 1000u, 0u, (short)0))
+                .Paragraph(0, 0, 0, 0, label2 + HwpWriter.Control(11, "eqed"))
+                .Object(1, "eqed", 3000, 1000).Add(HwpWriter.Tag.EQEDIT, 2, Data(0u, script2, 1000u, 0u, (short)0));
+            return w;
+        }
+
+        [Theory]
+        [InlineData("    (1) ", "a over b", "(2) ", "sqrt {x}", 20)]
+        [InlineData("(2) ", "sqrt {x}", "(1) ", "a over b", 0)]
+        public void EquationActionTakesTheOrderOfTheEquationsOnThePage(string label1, string script1, string label2, string script2, int score)
+        {
+            CheckList result = Check("EquationAction", Question3("a over b", "sqrt {x}"), Question3InTwoParagraphs(label1, script1, label2, script2));
+
+            Assert.Equal(new[] { score, score }, result.Children.Select(c => c.Score));
+        }
+
         /// <summary>
         /// Question 4 on page 2: after the marker "4", twelve rectangles (width, height, fill colour,
         /// text box text): the title, two backgrounds, three body boxes, three number boxes and three
@@ -182,11 +205,11 @@ namespace Tests
         /// an ending (14 pt), a body paragraph (10 pt) opening with a drop cap of the given style
         /// (1: two lines) and closing with a footnote if one is given, and a table with the page
         /// number position (shape 0x80, four characters repeated). subtitle2 is the para shape of
-        /// the second subtitle.
+        /// the second subtitle, titleProperty the property of the title's char shape.
         /// </summary>
-        private static HwpWriter Question5(ushort subtitle2 = 0, uint dropCap = 1, string footnote = null)
+        private static HwpWriter Question5(ushort subtitle2 = 0, uint dropCap = 1, string footnote = null, uint titleProperty = 0)
         {
-            HwpWriter w = Document().CharShape(0, 2000).CharShape(0, 1400).ParaShape(2 << 2).BorderFill();
+            HwpWriter w = Document().CharShape(0, 2000, titleProperty).CharShape(0, 1400).ParaShape(2 << 2).BorderFill();
             HwpWriter.Records r = w.Section0.Paragraph(0, 0, 0, 1, HwpWriter.Control(2, "secd") + "1").SectionDefine(1)
                 .Paragraph(0, 0, 0, 4, "2")
                 .Paragraph(0, 0, 0, 4, "가을 여행" + HwpWriter.Control(16, "tdut") + HwpWriter.Control(22, "bokm"), 0, 1)
@@ -215,6 +238,14 @@ namespace Tests
 
             Assert.Equal(0, Score(result, "소제목 서식"));
             Assert.Equal(new[] { 55, 5, 5, 20, 0, 15, 10, 15, 5, 10, 5, 5 }, result.Children.Select(c => c.Score));
+        }
+
+        [Fact]
+        public void DocumentActionTakesThePointsOfATitleWithoutItsContinuousShadow()
+        {
+            CheckList result = Check("DocumentAction", Question5(titleProperty: 2u << 11), Question5());
+
+            Assert.Equal(0, Score(result, "제목 서식"));
         }
 
         [Fact]

@@ -91,6 +91,7 @@ namespace Tests
             paper.AddItem(new ResultItem("용지 종류", "A4", "B5", -5));
             ResultItem border = new ResultItem("쪽 테두리", 0);
             border.AddItem(new ResultItem("선", 0)).AddItem(new ResultItem("위쪽", "실선", "점선", -3));
+            border.AddItem(new ResultItem("글자", 0)).AddItem(new ResultItem("내용", "R&D", "x<y", -1));
 
             string html = ScoreHtmlView.MakeDocument(new[] { paper, border, new ResultItem("표", 0) });
 
@@ -98,6 +99,7 @@ namespace Tests
             Assert.Contains("<tbody><tr><td class=name>용지 종류</td><td class=answer>A4</td><td class=user>B5</td><td class=score rowspan=1>-5</td></tr>", html);
             Assert.Contains("<div class=leafhead>\r\n       <div class=name>선</div>\r\n       <div class=score>-3</div>", html);
             Assert.DoesNotContain("categoryName>표<", html);
+            Assert.Contains("<td class=answer>R&amp;D</td><td class=user>x&lt;y</td>", html);
         }
     }
 }

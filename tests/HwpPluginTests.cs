@@ -179,13 +179,37 @@ namespace Tests
             Assert.Equal(new[] { 20, 0 }, result.Children.Select(c => c.Score));
         }
 
+        /// <summary>Question 3 with each equation in a paragraph of its own, after its label.</summary>
+        private static HwpWriter Question3InTwoParagraphs(string label1, string script1, string label2, string script2)
+        {
+            HwpWriter w = Document();
+            w.Section0.Paragraph(0, 0, 0, 1, Control(2, "secd") + "1").SectionDefine(1)
+                .Paragraph(0, 0, 0, 4, "3")
+                .Paragraph(0, 0, 0, 0, label1 + Control(11, "eqed"))
+                .Object(1, "eqed", 3000, 1000).Add(Tag.EQEDIT, 2, Data(0u, script1, 1000u, 0u, (short)0))
+                .Paragraph(0, 0, 0, 0, label2 + Control(11, "eqed"))
+                .Object(1, "eqed", 3000, 1000).Add(Tag.EQEDIT, 2, Data(0u, script2, 1000u, 0u, (short)0));
+            return w;
+        }
+
+        [Theory]
+        [InlineData("    (1) ", "a over b", "(2) ", "sqrt {x}", 20)]
+        [InlineData("(2) ", "sqrt {x}", "(1) ", "a over b", 0)]
+        public void EquationActionTakesTheOrderOfTheEquationsOnThePage(string label1, string script1, string label2, string script2, int score)
+        {
+            CheckList result = Check("EquationAction", Question3("a over b", "sqrt {x}"), Question3InTwoParagraphs(label1, script1, label2, script2));
+
+            Assert.Equal(new[] { score, score }, result.Children.Select(c => c.Score));
+        }
+
         /// <summary>
         /// Question 4 on page 3: a title with 덧말 and 책갈피 (14 pt), 소제목, body text, 표 제목 and a
-        /// table, then 하단 제목 (13 pt) unless left out.
+        /// table, then 하단 제목 (13 pt) unless left out; titleProperty is the property of the title's
+        /// char shape.
         /// </summary>
-        private static HwpWriter Question4(bool lastTitle)
+        private static HwpWriter Question4(bool lastTitle, uint titleProperty = 0)
         {
-            HwpWriter w = Document().CharShape(0, 1400).CharShape(0, 1300).BorderFill().BorderFill(0x00FF00);
+            HwpWriter w = Document().CharShape(0, 1400, titleProperty).CharShape(0, 1300).BorderFill().BorderFill(0x00FF00);
             HwpWriter.Records r = w.Section0.Paragraph(0, 0, 0, 1, Control(2, "secd") + "1").SectionDefine(1)
                 .Paragraph(0, 0, 0, 4, "2")
                 .Paragraph(0, 0, 0, 4, "문서 " + Control(23, "tdut") + Control(22, "bokm"), 0, 2)
@@ -208,6 +232,14 @@ namespace Tests
             Assert.Equal(0, Score(result, "하단 제목 서식"));
             Assert.Equal(20, Score(result, "제목 서식"));
             Assert.Equal("하단 제목입니다", result.Children.Single(c => c.Name == "입력").Children.Single(c => c.Name == "하단 제목").Items.Single().Expect);
+        }
+
+        [Fact]
+        public void DocumentActionTakesThePointsOfATitleWithoutItsContinuousShadow()
+        {
+            CheckList result = Check("DocumentAction", Question4(true, 2u << 11), Question4(true));
+
+            Assert.Equal(0, Score(result, "제목 서식"));
         }
 
         [Fact]
