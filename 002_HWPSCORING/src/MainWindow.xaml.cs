@@ -181,17 +181,17 @@ namespace HWPSCORING
                 return;
 
             // Update packages use their own encryption password, not the one for the main package.
-            foreach (var asdf in Directory.EnumerateFiles(path, "*.pelmedex"))
+            foreach (var package in Directory.EnumerateFiles(path, "*.pelmedex"))
             {
                 try
                 {
-                    Package.AddSourceFromPackage(asdf, Program.UPDATE_ENCRYPTION_PASSWORD, Program.PACKAGE_PASSWORD);
+                    Package.AddSourceFromPackage(package, Program.UPDATE_ENCRYPTION_PASSWORD, Program.PACKAGE_PASSWORD);
                 }
                 catch (InvalidDataException)
                 {
                     // A package that cannot be read is deleted, so the same warning does not come
                     // back on every start. Each bad file shows one warning.
-                    File.Delete(asdf);
+                    File.Delete(package);
                     MessageBox.Show("업데이트가 불가합니다. 이전 버전의 업데이트한 경우라면 최신 버전으로 인식을 부탁드립니다.", Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
