@@ -527,7 +527,7 @@ namespace HWPSCORING
             this.stateComment.Dispatcher.Invoke(new UpdateStateCallback(this.UpdateState), "데이터 전송 중" + new String('.', nProgress % 3));
         }
 
-        private void UplaodCompleted(Object sender, UploadFileCompletedEventArgs args)
+        private void UploadCompleted(Object sender, UploadFileCompletedEventArgs args)
         {
             // Cancellation and transfer errors are reported as failures, and the pending files are kept.
             bool failed = args.Cancelled || args.Error != null;
