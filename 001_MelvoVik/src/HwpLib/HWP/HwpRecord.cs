@@ -111,15 +111,9 @@ namespace HwpLib.HWP
 				throw new EndOfStreamException();
 			}
 			
-			m_pbData = new byte[m_dwSize];
-			int read = 0;
-			while (read < (int)m_dwSize)
-			{
-				int n = _br.Read(m_pbData, read, (int)m_dwSize - read);
-				if (n <= 0)
-					throw new EndOfStreamException();
-				read += n;
-			}
+			m_pbData = _br.ReadBytes((int)m_dwSize);
+			if (m_pbData.Length < m_dwSize)
+				throw new EndOfStreamException();
 		}
 		
 		/// <summary>
