@@ -180,16 +180,18 @@ namespace HwpLib
                         {
                             nIndex = i;
                         }
+                        // A moved character still advances the pen by its own width.
+                        double advance = Math.Round(rectChar.Width * (1 + (double)aCharShape[nCharShapeIndex].Shape.FaceSBL[HLConstant.GetLanguage(wch)] / 100), 0);
                         if (dwResult == SplitCharacter)
                         {
                             isLineBreak = false;
-                            ptTemp.X = rectChar.X + Math.Round(rectChar.Width * (1 + (double)aCharShape[nCharShapeIndex].Shape.FaceSBL[HLConstant.GetLanguage(wch)] / 100), 0);
+                            ptTemp.X = rectChar.X + advance;
                             ptTemp.Y = rectChar.Y;
                         }
                         if ((dwResult & SplitLine) == SplitLine)
                         {
                             isLineBreak = true;
-                            ptTemp.X = rectChar.X + Math.Round(rectChar.Width * (1 + (double)aCharShape[nCharShapeIndex].Shape.FaceSBL[HLConstant.GetLanguage(wch)] / 100), 0);
+                            ptTemp.X = rectChar.X + advance;
                             ptTemp.Y = rectChar.Y;
                             nRight = 0;
                             nBottom = 0;
