@@ -603,7 +603,7 @@ namespace HwpLib
             // The body is checked with a null parent name and true. Containers pass false through
             // CheckParagraphInContainer.
             ScoreHtmlParagraphs.Check(null, _root, _src.Paragraphs, _dest.Paragraphs, true,
-                ScoreHtmlParagraphs.ParaFlag.BottomSpacing, ScoreHtmlParagraphs.CharFlag.HEADER);
+                ScoreHtmlParagraphs.ParaFlag.ALL, ScoreHtmlParagraphs.CharFlag.HEADER);
         }
 
         internal static void CheckTextbox(ResultItem _root, HLDocument _src, HLDocument _dest)
@@ -689,7 +689,7 @@ namespace HwpLib
 
             //Paragraph Check.
             CheckParagraphInContainer(ITEM_TEXTBOX, titleItem, src.Textbox, dest.Textbox,
-                ScoreHtmlParagraphs.ParaFlag.BottomSpacing, ScoreHtmlParagraphs.CharFlag.HEADER);
+                ScoreHtmlParagraphs.ParaFlag.ALL, ScoreHtmlParagraphs.CharFlag.HEADER);
 
             if (!titleItem.IsLeaf)
             {
@@ -1089,7 +1089,7 @@ namespace HwpLib
                     noteItem.AddItem(new ResultItem("입력", note.Container.GetText(), string.Empty, 0));
                     noteItem.AddItem(new ResultItem("번호", note.NoteNumbering, string.Empty, 0));
                     noteItem.AddItem(new ResultItem("위치", note.Position, string.Empty, 0));
-                    noteItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.Width), string.Empty, 0));
+                    noteItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.FOOTNOTE), string.Empty, 0));
                 }
                 else
                 {
@@ -1100,7 +1100,7 @@ namespace HwpLib
                         noteSubItem.AddItem(new ResultItem("입력", note.Container.GetText(), string.Empty, 0));
                         noteSubItem.AddItem(new ResultItem("번호", note.NoteNumbering, string.Empty, 0));
                         noteSubItem.AddItem(new ResultItem("위치", note.Position, string.Empty, 0));
-                        noteSubItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.Width), string.Empty, 0));
+                        noteSubItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.FOOTNOTE), string.Empty, 0));
                         noteItem.AddItem(noteSubItem);
                     }
                 }
@@ -1146,7 +1146,7 @@ namespace HwpLib
 
                 //Paragraph Check.
                 CheckParagraphInContainer(ITEM_FOOTNOTE, item, note1.Container, note2.Container,
-                    ScoreHtmlParagraphs.ParaFlag.None, ScoreHtmlParagraphs.CharFlag.Width);
+                    ScoreHtmlParagraphs.ParaFlag.None, ScoreHtmlParagraphs.CharFlag.FOOTNOTE);
 
                 if (!item.IsLeaf)
                 {
@@ -1183,7 +1183,7 @@ namespace HwpLib
                     noteItem.AddItem(new ResultItem("입력", note.Container.GetText(), string.Empty, 0));
                     noteItem.AddItem(new ResultItem("번호", note.NoteNumbering, string.Empty, 0));
                     noteItem.AddItem(new ResultItem("위치", note.Position, string.Empty, 0));
-                    noteItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.Width), string.Empty, 0));
+                    noteItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.FOOTNOTE), string.Empty, 0));
                 }
                 else
                 {
@@ -1194,7 +1194,7 @@ namespace HwpLib
                         noteSubItem.AddItem(new ResultItem("입력", note.Container.GetText(), string.Empty, 0));
                         noteSubItem.AddItem(new ResultItem("번호", note.NoteNumbering, string.Empty, 0));
                         noteSubItem.AddItem(new ResultItem("위치", note.Position, string.Empty, 0));
-                        noteSubItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.Width), string.Empty, 0));
+                        noteSubItem.AddItem(new ResultItem("글자 모양", ScoreHtmlParagraphs.GetCharInfo(note.Container, ScoreHtmlParagraphs.CharFlag.FOOTNOTE), string.Empty, 0));
                         noteItem.AddItem(noteSubItem);
                     }
                 }
@@ -1240,7 +1240,7 @@ namespace HwpLib
 
                 //Paragraph Check.
                 CheckParagraphInContainer(ITEM_ENDNOTE, item, note1.Container, note2.Container,
-                    ScoreHtmlParagraphs.ParaFlag.None, ScoreHtmlParagraphs.CharFlag.Width);
+                    ScoreHtmlParagraphs.ParaFlag.None, ScoreHtmlParagraphs.CharFlag.FOOTNOTE);
 
                 if (!item.IsLeaf)
                 {

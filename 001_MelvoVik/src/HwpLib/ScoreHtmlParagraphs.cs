@@ -15,14 +15,14 @@ namespace HwpLib
 
             Face = 0x01,
             Size = 0x02,
-            Width = 0x03,
-            Spacing = 0x04,
-            Bold = 0x05,
-            Italic = 0x06,
-            Underline = 0x07,
-            Stroke = 0x08,
-            Color = 0x09,
-            Shadow = 0x0A,
+            Width = 0x04,
+            Spacing = 0x08,
+            Bold = 0x10,
+            Italic = 0x20,
+            Underline = 0x40,
+            Stroke = 0x80,
+            Color = 0x100,
+            Shadow = 0x200,
 
             //preset flags
             HEADER = Face | Size | Bold | Italic | Underline | Stroke | Color,
@@ -37,11 +37,11 @@ namespace HwpLib
 
             Align = 0x01,
             IndentOutdent = 0x02,
-            LineSpacing = 0x03,
-            LeftMargin = 0x04,
-            RightMargin = 0x05,
-            TopSpacing = 0x06,
-            BottomSpacing = 0x07,
+            LineSpacing = 0x04,
+            LeftMargin = 0x08,
+            RightMargin = 0x10,
+            TopSpacing = 0x20,
+            BottomSpacing = 0x40,
 
             //preset flags
             MARGIN = LeftMargin | RightMargin | TopSpacing | BottomSpacing,
@@ -619,7 +619,7 @@ namespace HwpLib
 
         internal static bool CheckStyle(ResultItem style, Style srcStyle, Style destStyle)
         {
-            int prevScore = style.Count;
+            int prevScore = style.Traversal.Count();
             if (srcStyle.StyleType != destStyle.StyleType)
             {
                 ResultItem names = GetChildResultItem(style, srcStyle.LocalName);
@@ -629,7 +629,7 @@ namespace HwpLib
             if (srcStyle.StyleType != "글자" && destStyle.StyleType != "글자")
             {
                 ResultItem paraShape = new ResultItem("문단", 0);
-                CheckParaShape(ITEM_STYLE, paraShape, ParaFlag.BottomSpacing, srcStyle.ParaShape, destStyle.ParaShape);
+                CheckParaShape(ITEM_STYLE, paraShape, ParaFlag.ALL, srcStyle.ParaShape, destStyle.ParaShape);
                 if (!paraShape.IsLeaf)
                 {
                     if (paraShape.Count == 1)
@@ -649,9 +649,9 @@ namespace HwpLib
                 ResultItem names = GetChildResultItem(style, srcStyle.LocalName);
                 names.Merge(charShape);
             }
-            // Success means this call added no direct child to the style item. A difference merged
-            // into a name child that already exists does not change the count.
-            return prevScore - style.Count == 0; //축소되지 않음 == 채점 성공
+            // Success means this call added no item anywhere under the style item, counting a
+            // difference merged into a name child that already exists.
+            return prevScore - style.Traversal.Count() == 0; //축소되지 않음 == 채점 성공
         }
         internal static ResultItem GetChildResultItem(ResultItem parent, string name)
         {
