@@ -1617,10 +1617,14 @@ namespace HwpLib
 		/// <param name="_dwEnd">문단 중 끝</param>
 		public string GetTextWithControlSymbol(uint _dwStart, uint _dwEnd)
 		{
-			string strFormat	= GetTextWithFormat(_dwStart, _dwEnd);
-			object[] symbolList = m_lstControlSymbol;
-			// string.Format fills each "{n}" with m_lstControlSymbol[n].
-			return string.Format(strFormat, symbolList);
+			StringBuilder sb	= new StringBuilder(GetTextWithFormat(_dwStart, _dwEnd));
+
+			// Each "{n}" is replaced literally with m_lstControlSymbol[n], as in GetTextWithControl,
+			// so braces in the text itself stay as they are.
+			for(int i = 0; i < m_lstControlSymbol.Length; ++i)
+				sb.Replace("{" + i + "}", m_lstControlSymbol[i]);
+
+			return sb.ToString();
 		}
 
 		/// <summary>
@@ -1938,7 +1942,7 @@ namespace HwpLib
 							if(dwStartOf != i)
 								lstRange.Add(new Range(dwStartOf, i));
 						}
-						if (sz == "\r\n")
+						if (sz == "\n")
 						{
 							// 현재까지 들어있던 문자열에 대한 범위
 							if (dwStartOf != i)
@@ -2061,7 +2065,7 @@ namespace HwpLib
 							if(dwStartOf != i)
 								lstRange.Add(new Range(dwStartOf, i));
 						}
-						if (sz == "\r\n")
+						if (sz == "\n")
 						{
 							// 현재까지 들어있던 문자열에 대한 범위
 							if (dwStartOf != i)
@@ -2252,10 +2256,10 @@ namespace HwpLib
 					case 29:		// 예약됨
 					case 30:		// 묶음 빈칸
 					case 31:		// 고정폭 빈칸
-						if (ProcessCharCtrl(one, out sz) || sz == "\r\n")
+						if (ProcessCharCtrl(one, out sz) || sz == "\n")
 						{
-							// The paragraph end becomes a "\r\n" entry that is never marked
-							// invalid.
+							// The paragraph end and a line break become a "\r\n" entry that is
+							// never marked invalid.
 							retval.Add(new CharOutput("\r\n", cs, false));
 							dwStart		= i + 1;
 						}
@@ -2279,17 +2283,19 @@ namespace HwpLib
 
 					case 17:		// 각주/미주
 						HLCtrlNote ctrlnote		= m_lstControl[nCtrlNow++] as HLCtrlNote;
-						ParaCharShape cs1		= m_lstCharShape[nCharShapeNow];
-						// A note is shown as its number, with the shape marked superscript.
+						ParaCharShape cs1		= new ParaCharShape(cs.ID, cs.Range, cs.Shape);
+						// A note is shown as its number, with a copy of the shape marked
+						// superscript, so the run's own shape is left as it is.
 						cs1.Shape.IsSuperscript	= true;
 						retval.Add(new CharOutput(ctrlnote.NoteNumbering, cs1, fInvalid));
 						i						+= 7;
 						break;
 					case 18:		// 자동번호
 						HLCtrlAutoNumber ctrlanum		= m_lstControl[nCtrlNow++] as HLCtrlAutoNumber;
-						ParaCharShape cs2				= m_lstCharShape[nCharShapeNow];
-						// Superscript follows the control's IsFootnoteSuperscript. The text is
-						// built from shape, number, user symbol, prefix and postfix.
+						ParaCharShape cs2				= new ParaCharShape(cs.ID, cs.Range, cs.Shape);
+						// On a copy of the run's shape, superscript follows the control's
+						// IsFootnoteSuperscript. The text is built from shape, number, user symbol,
+						// prefix and postfix.
 						cs2.Shape.IsSuperscript			= ctrlanum.IsFootnoteSuperscript;
 						string szNumbering				= HLConstant.GET_NUMERING_SYMBOL(
 																(byte)ctrlanum.NumberShape, 
