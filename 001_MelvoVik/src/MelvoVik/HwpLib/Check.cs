@@ -990,11 +990,11 @@ namespace MelvoVik.HwpLib
                     };
                 }
             },
-            {PatternType.Delete, p =>
+            {PatternType.Insert, p =>
                 {
-                    // For this pattern type, the missing words are read from the Insert side, the
-                    // side Word shows as the answer's text. Separators are not counted, so one
-                    // missing word costs -3.
+                    // The missing words are on the Insert side, the answer's text, which a pure
+                    // insert alone fills. Separators are not counted, so one missing word costs
+                    // -3.
                     int spellingCount = p.Insert.Count(w => !WordSeparators.Contains(w));
                     return new ResultItem("탈자", spellingCount * SCORE_ADDED_WORD)
                     {
@@ -1003,11 +1003,10 @@ namespace MelvoVik.HwpLib
                     };
                 }
             },
-            {PatternType.Insert, p =>
+            {PatternType.Delete, p =>
                 {
-                    // For this pattern type, the extra words are read from the Delete side, the
-                    // side Word shows as the submission's text. Extra separators are not counted
-                    // as words.
+                    // The extra words are on the Delete side, the submission's text, which a pure
+                    // delete alone fills. Extra separators are not counted as words.
                     int spellingCount = p.Delete.Count(w => !WordSeparators.Contains(w));
                     return new ResultItem("첨자", spellingCount * SCORE_REMOVED_WORD)
                     {
