@@ -8,7 +8,7 @@ namespace Tests
     /// <summary>The "줄 간격" line of the report: ParaShape.LineSpacingText of para shapes read by HLDocInfo.</summary>
     public class ParaShapeTests
     {
-        private static byte[] ParaShape(uint property1, int lineSpacing)
+        internal static byte[] ParaShape(uint property1, int lineSpacing)
         {
             return HwpWriter.Data(property1, 0, 0, 0, 0, 0, lineSpacing, (ushort)0, (ushort)0, (ushort)0, new byte[8]);
         }

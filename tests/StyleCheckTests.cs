@@ -25,7 +25,7 @@ namespace Tests
             w.DocInfo.Add((int)TagID.HWPTAG_CHAR_SHAPE, 1, CharShape(100, 0u))
                      .Add((int)TagID.HWPTAG_CHAR_SHAPE, 1, CharShape(90, 0u))
                      .Add((int)TagID.HWPTAG_CHAR_SHAPE, 1, CharShape(100, 2u))
-                     .Add((int)TagID.HWPTAG_PARA_SHAPE, 1, HwpWriter.Data(0u, 0, 0, 0, 0, 0, 160, (ushort)0, (ushort)0, (ushort)0, new byte[8]));
+                     .Add((int)TagID.HWPTAG_PARA_SHAPE, 1, ParaShapeTests.ParaShape(0u, 160));
             for (ushort i = 0; i < 3; i++)
                 w.DocInfo.Add((int)TagID.HWPTAG_STYLE, 1, HwpWriter.Data("제목", "", (byte)0, (byte)0, (short)0, (ushort)0, i));
             w.Section0.Add((int)TagID.HWPTAG_PARA_HEADER, 0, new byte[22]);
